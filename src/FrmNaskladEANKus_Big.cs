@@ -58,7 +58,7 @@ namespace ObdeDor
         /// </summary>
         public FrmNaskladEANKus_Big()
 		{
-            _scanner = Scanner.InterfaceDevice.Scanner.CreateScanner();
+            _scanner = global::Scanner.InterfaceDevice.Scanner.CreateScanner();
             _scanner.RegisteredEventScanner();
             RegisterEventScanner();
 

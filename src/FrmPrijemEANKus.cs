@@ -9,7 +9,7 @@ using Scanner.InterfaceDevice;
 using System.Globalization;
 
 
-using ELLEMEX.WindowsCE.Interop;
+using NERO.WindowsCE.Interop;
 
 
 namespace ObdeDor

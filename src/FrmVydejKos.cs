@@ -392,12 +392,12 @@ public class FrmVydejKos : System.Windows.Forms.Form
                                          m_szCarKod,
                                          0,
                                          1,0,
-                                         out err,
-                                         out czbz,
-                                         out nbzb,
-                                         out szbzb,
-                                         out jedn,
-                                         out posun
+                                         ref err,
+                                         ref czbz,
+                                         ref nbzb,
+                                         ref szbzb,
+                                         ref jedn,
+                                         ref posun
                                           );
         // On a rejected item the fields keep their previous values and focus returns to the item
         // box.
@@ -441,12 +441,12 @@ public class FrmVydejKos : System.Windows.Forms.Form
                                      System.Convert.ToInt32(txtPocet.Text.Length > 0 ? txtPocet.Text : "0"),
                                      2, // zadam pocet
                                      1, // provede kontrolu a ulozeni
-                                     out err,
-                                     out czbz,
-                                     out nbzb,
-                                     out szbzb,
-                                     out jedn,
-                                     out posun);
+                                     ref err,
+                                     ref czbz,
+                                     ref nbzb,
+                                     ref szbzb,
+                                     ref jedn,
+                                     ref posun);
             // Result 10 is answered with a Yes/No prompt, defaulting to No; Yes repeats the call
             // with mode 3 to accept a partial quantity, No leaves focus on the quantity.
             if (inf == 10)
@@ -466,12 +466,12 @@ public class FrmVydejKos : System.Windows.Forms.Form
                                            System.Convert.ToInt32(txtPocet.Text.Length > 0 ? txtPocet.Text : "0"),
                                            3, // challenge na zadavani castecneho mnozstvi
                                            1,
-                                           out err,
-                                           out czbz,
-                                           out nbzb,
-                                           out szbzb,
-                                           out jedn,
-                                           out posun);
+                                           ref err,
+                                           ref czbz,
+                                           ref nbzb,
+                                           ref szbzb,
+                                           ref jedn,
+                                           ref posun);
                 if (inf != 0)
                   {
                   MessageBox.Show(cisChyba.GetErrText(inf));
@@ -557,12 +557,12 @@ public class FrmVydejKos : System.Windows.Forms.Form
                                        0, // start cislo nevyuzivam ale nesmi byt prazdne
                                        0, // stornuji, neco mohl menit ale ted uz nechci
                                        2, // prerusim
-                                       out err,
-                                       out czbz,
-                                       out nbzb,
-                                       out szbzb,
-                                       out jedn,
-                                       out posun);
+                                       ref err,
+                                       ref czbz,
+                                       ref nbzb,
+                                       ref szbzb,
+                                       ref jedn,
+                                       ref posun);
       if (inf != 0)
         {
         MessageBox.Show(cisChyba.GetErrText(inf));
@@ -606,12 +606,12 @@ public class FrmVydejKos : System.Windows.Forms.Form
                                        0, // start cislo nevyuzivam ale nesmi byt prazdne
                                        0, // nic nemenim
                                        3, // ulozim
-                                       out err,
-                                       out czbz,
-                                       out nbzb,
-                                       out szbzb,
-                                       out jedn,
-                                       out posun);
+                                       ref err,
+                                       ref czbz,
+                                       ref nbzb,
+                                       ref szbzb,
+                                       ref jedn,
+                                       ref posun);
       if (inf == 45)
         {
         DialogResult dr;
@@ -629,12 +629,12 @@ public class FrmVydejKos : System.Windows.Forms.Form
                                            0, // start cislo nevyuzivam ale nesmi byt prazdne
                                            0, // nic nechci zadavat
                                            4, // chci ulozit s vynuceni i prazdneho mnozstvi
-                                         out err,
-                                         out czbz,
-                                         out nbzb,
-                                         out szbzb,
-                                         out jedn,
-                                         out posun);
+                                         ref err,
+                                         ref czbz,
+                                         ref nbzb,
+                                         ref szbzb,
+                                         ref jedn,
+                                         ref posun);
           if (inf != 0)
             {
             MessageBox.Show(cisChyba.GetErrText(inf));

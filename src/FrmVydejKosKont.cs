@@ -305,16 +305,16 @@ public class FrmVydejKosKont : System.Windows.Forms.Form
                                        0, // start seriove cislo
                                        5, // call
                                        1, // operace slouzici pro paging u sarzi
-                                       out err,
-                                       out iPosun,
-                                       out czbz,
-                                       out nbzb,
-                                       out szbzb,
-                                       out jedn,
-                                       out codMista, // codMistaOut ted zatim nepotrebuji
-                                       out pom,
-                                       out posun,
-                                       out cislo_vyskl); // ID task 
+                                       ref err,
+                                       ref iPosun,
+                                       ref czbz,
+                                       ref nbzb,
+                                       ref szbzb,
+                                       ref jedn,
+                                       ref codMista, // codMistaOut ted zatim nepotrebuji
+                                       ref pom,
+                                       ref posun,
+                                       ref cislo_vyskl); // ID task 
         if (inf != 0)
           {
           MessageBox.Show(cisChyba.GetErrText(inf));
@@ -345,12 +345,12 @@ public class FrmVydejKosKont : System.Windows.Forms.Form
                                          0, // start cislo nevyuzivam ale nesmi byt prazdne
                                          4, // call menu vyskladneni
                                          1, // operace slouzici pro paging u sarzi cviklo
-                                         out err,
-                                         out czbz,
-                                         out nbzb,
-                                         out szbzb,
-                                         out jedn,
-                                         out cislo_vyskl); // ID task
+                                         ref err,
+                                         ref czbz,
+                                         ref nbzb,
+                                         ref szbzb,
+                                         ref jedn,
+                                         ref cislo_vyskl); // ID task
         if (inf != 0)
           {
           MessageBox.Show(cisChyba.GetErrText(inf));

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Reflection;
-using NERO.Common;
 using NERO.WindowsCE.Interop;
 using DevTerminal.Library;
 using CallWebServicesProject;

@@ -292,7 +292,7 @@ namespace ObdeDor
                         nPocetZaplneno = 0;
                         nPotvrzeni = 0;
 
-                        nErr = eanKusWS.WebServicesEAN.BHT_Vyskl_EAN(nIDUser, nIDBht, m_nIDTask, 0, m_szCarKod, 0, 5, 1, out szPopis, out nPotvrzeni, out szSynchro, out szRadek, out szRadek, out szRadek, out szRadek, out szInfo, out nCisEAN, out nPocetZaplneno);
+                        nErr = eanKusWS.WebServicesEAN.BHT_Vyskl_EAN(nIDUser, nIDBht, m_nIDTask, 0, m_szCarKod, 0, 5, 1, ref szPopis, ref nPotvrzeni, ref szSynchro, ref szRadek, ref szRadek, ref szRadek, ref szRadek, ref szInfo, ref nCisEAN, ref nPocetZaplneno);
                         if (nErr != 0)
                         {
                             MessageBox.Show(cisChyba.GetErrText(nErr));
@@ -315,7 +315,7 @@ namespace ObdeDor
                         szPopis = "";
                         szRadek = "";
                         nCisEAN = 0;
-                        nErr = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EANSpz(nIDUser, nIDBht, m_nIDTask, "", m_szCarKod, 0, 4, 1, out szPopis, out szSynchro, out szRadek, out szRadek, out szRadek, out nCisEAN);
+                        nErr = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EANSpz(nIDUser, nIDBht, m_nIDTask, "", m_szCarKod, 0, 4, 1, ref szPopis, ref szSynchro, ref szRadek, ref szRadek, ref szRadek, ref nCisEAN);
                         if (nErr != 0)
                         {
                             MessageBox.Show(cisChyba.GetErrText(nErr));

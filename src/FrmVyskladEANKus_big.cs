@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using System.Data;
 using System.Resources;
 using DevTerminal.Library;
-using ELLEMEX.WindowsCE.Interop;
+using NERO.WindowsCE.Interop;
 using Scanner.InterfaceDevice;
 using CallWebServicesProject;
 
