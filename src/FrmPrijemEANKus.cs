@@ -825,8 +825,7 @@ namespace ObdeDor
                     retSQLInt1 = 0;
                     retSQLInt2 = 0;
 
-                    // nMnozstvi is read from the dialog, but the call below still sends the count
-                    // field, not this value.
+                    // nMnozstvi is read from the dialog and sent as the count below.
                     nMnozstvi = form.nPocet;
 
                     // Processing code 8 (different count) is sent with mode 2, which writes
@@ -836,7 +835,7 @@ namespace ObdeDor
                                         nIDTask,
                                         txtZbozi.Text,
                                         0, //cislo zbozi
-                                        System.Convert.ToInt32(txtPocetBaleni.Text.Length > 0 ? txtPocetBaleni.Text : "0"),
+                                        nMnozstvi,
                                         "", //nazev zbozi
                                         txtPaleta.Text,
                                         "0", //rezim 1 = ean kusu

@@ -762,12 +762,11 @@ namespace ObdeDor
                     double mnoz = 0;
                     string jedn = "";
                     int nPocetBaleni = 0;  
-                    // nPom is read from the dialog but is not passed to the call below. The call
-                    // sends the count-box value.
+                    // nPom is read from the dialog and sent as the count in the call below.
                     nPom = formA.nPocet;
                     // szObsahS is passed for two ref parameters, so both outputs land in one
                     // variable.
-                    Result = eanKusWS.WebServicesEAN.BHT_Kont_Prij_EAN(m_nIDUser, m_nIDBht, m_nIDTask, txtZbozi.Text, 0, Convert.ToInt32(txtPocetBaleni.Text.Length > 0 ? txtPocetBaleni.Text : "0"), "", txtPaleta.Text, "0", txtCislo.Text
+                    Result = eanKusWS.WebServicesEAN.BHT_Kont_Prij_EAN(m_nIDUser, m_nIDBht, m_nIDTask, txtZbozi.Text, 0, nPom, "", txtPaleta.Text, "0", txtCislo.Text
                                                                           , 0, 8, 2, ref sInfo, ref szObsahR, ref szObsahS, ref szObsahS, ref send, ref vazba, ref mnoz, ref jedn, ref nPocetBaleni);
                     lblInfo.Text = sInfo;
                     if (Result == 0)

@@ -302,7 +302,7 @@ namespace ObdeDor
                         {
                             this.txtVydejka.Text = m_szCarKod;
                             this.txtVydejka.Focus();
-                            this.CallVyskladneni(nCisEAN);
+                            this.CallVyskladneni(nPocetZaplneno);
                         }
                     }
                     else

@@ -527,8 +527,8 @@ namespace ObdeDor
         // m_nIDPolozVydej is passed by ref. The service writes the current item id into it, and
         // later calls to confirm or skip send that id back.
         nChyba = eanKusWS.WebServicesEAN.BHT_Vyskl_EAN(nIDUser, nIDBht, nIDTask, 0, "", 0
-                                                  , 3, 1, ref szChybaPopis, ref m_nIDPolozVydej, ref szBox
-                                                  , ref szInfo, ref szPozice, ref szZbozi, ref szNazev
+                                                  , 3, 1, ref szInfo, ref m_nIDPolozVydej, ref szBox
+                                                  , ref szPozice, ref szZbozi, ref szNazev, ref szChybaPopis
                                                 , ref szJednotka, ref nPocet, ref nTypZbozi);
         if (nChyba != 0)
         {
@@ -807,9 +807,9 @@ namespace ObdeDor
         else
         {
           nChyba = eanKusWS.WebServicesEAN.BHT_Vyskl_EAN(nIDUser, nIDBht, nIDTask, 0, ""
-                                                    , 0, 3, 1, ref szBuff
-                                                    , ref m_nIDPolozVydej, ref szBuff, ref szInfo, ref szPozice, ref szZbozi
-                                                    , ref szNazev, ref szJednotka, ref nPocet, ref nTypZbozi);
+                                                    , 0, 3, 1, ref szInfo
+                                                    , ref m_nIDPolozVydej, ref szBuff, ref szPozice, ref szZbozi, ref szNazev
+                                                    , ref szJednotka, ref szJednotka, ref nPocet, ref nTypZbozi);
 
 
           if (nChyba == 0)
