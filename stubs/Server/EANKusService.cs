@@ -37,7 +37,7 @@ namespace ObdeDor.Server
 			ref string szText, ref string szJednotka, ref int nPocetOut, ref int nIDTaskOut);
 	}
 
-	[ServiceBehavior(InstanceContextMode = InstanceContextMode.Single)]
+	[ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, UseSynchronizationContext = false)]
 	public class EANKusService : IEANKusService
 	{
 		/// <summary>
@@ -69,6 +69,9 @@ namespace ObdeDor.Server
 			ref string szInfo, ref string szCisloZbozi, ref string szText, ref string szNazev, ref int nCislo,
 			ref string szPoznamka, ref double dCena, ref string szJednotka, ref int nVysledek)
 		{
+			szInfo = szCisloZbozi = szText = szNazev = szPoznamka = szJednotka = "";
+			nCislo = nVysledek = 0;
+			dCena = 0;
 			int nRet = Prijem(nIDTask, szEAN, nPocet, szPaleta, nKod, nRezim, ref szInfo, ref szCisloZbozi, ref szNazev, ref szJednotka, ref nVysledek);
 			return Vypis(nRet, "BHT_Kont_Prij_EAN", "task=" + nIDTask, "code=" + nKod + "," + nRezim, "ean=" + szEAN, "pallet=" + szPaleta, "count=" + nPocet);
 		}
@@ -139,13 +142,16 @@ namespace ObdeDor.Server
 			string szNaPaletu, string szText, int nIDBaleni,
 			ref string szZprava, ref string szPozice, ref int nTypPalety, ref string szInfo, ref int nIDBaleniOut, ref int nChyba)
 		{
-			DataSet dsBaleni = null;
-			nChyba = Naskladneni(nIDBht, szPaleta, nKod, szZbozi, szNaPaletu, nIDBaleni, ref szZprava, ref szPozice, ref nTypPalety, ref nIDBaleniOut, ref dsBaleni);
+			szZprava = szPozice = szInfo = "";
+			nTypPalety = nIDBaleniOut = 0;
+			// Never null: Mono's web service client misreads a nil DataSet and the outputs after it.
+			DataSet dsBaleni = new DataSet();
+			nChyba = Naskladneni(nIDBht, szPaleta, nKod, szZbozi, szNaPaletu, ref szZprava, ref szPozice, ref nTypPalety, ref nIDBaleniOut, ref dsBaleni);
 			Vypis(nChyba, "BHT_Naskl_EAN", "bht=" + nIDBht, "code=" + nKod, "pallet=" + szPaleta, "goods=" + szZbozi, "to=" + szNaPaletu, "message=" + szZprava);
 			return dsBaleni;
 		}
 
-		private int Naskladneni(int nIDBht, string szPaleta, int nKod, string szZbozi, string szNaPaletu, int nIDBaleni,
+		private int Naskladneni(int nIDBht, string szPaleta, int nKod, string szZbozi, string szNaPaletu,
 			ref string szZprava, ref string szPozice, ref int nTypPalety, ref int nIDBaleniOut, ref DataSet dsBaleni)
 		{
 			Naskladneni drzeno;
@@ -163,7 +169,6 @@ namespace ObdeDor.Server
 				nIDBaleniOut = (int)paleta.Attribute("baleni");
 				m_sklad.Drzeno[nIDBht] = drzeno;
 				szZprava = "Paleta " + szPaleta + (nTypPalety == 0 ? ": celá na pozici " + szPozice : ": naskenujte zboží");
-				dsBaleni = new DataSet();
 				DataTable tabulka = dsBaleni.Tables.Add("Baleni");
 				tabulka.Columns.Add("lIDCisBaleni", typeof(int));
 				tabulka.Columns.Add("szNazev", typeof(string));
@@ -211,7 +216,7 @@ namespace ObdeDor.Server
 					if (szKam.Length == 0)
 						return nTyp == 1 ? 6 : 5;
 					string szCo = nTyp == 0 ? "paleta " + Atr(drzeno.Paleta, "kod") : "zboží " + drzeno.szZbozi + " z palety " + Atr(drzeno.Paleta, "kod");
-					szZprava = szCo + (nTyp == 1 ? " na paletu " : " na pozici ") + szKam + (nIDBaleni != 0 ? ", balení " + nIDBaleni : "");
+					szZprava = szCo + (nTyp == 1 ? " na paletu " : " na pozici ") + szKam;
 					m_sklad.Zaknihovano.Add(szZprava);
 					m_sklad.Drzeno.Remove(nIDBht);
 					return 0;
@@ -225,6 +230,7 @@ namespace ObdeDor.Server
 			ref string szInfo, ref string szCislo, ref string szNazev, ref string szText, ref string szJednotka, ref int nCislo)
 		{
 			string szPaleta = "";
+			szText = "";
 			int nRet = Vydej("vydejka", "radek", 4, nIDTask, szKod, nPocet, nKod1, nKod2, "", ref szInfo, ref szCislo, ref szNazev, ref szPaleta, ref szJednotka, ref nCislo);
 			return Vypis(nRet, "BHT_Kont_Vyd_EAN", "task=" + nIDTask, "code=" + nKod1 + "," + nKod2, "item=" + szKod, "count=" + nPocet);
 		}
@@ -243,6 +249,8 @@ namespace ObdeDor.Server
 		private int Vydej(string szDoklad, string szRadek, int nNeznamy, int nIDTask, string szKod, int nPocet, int nKod1, int nKod2, string szSpz,
 			ref string szInfo, ref string szCislo, ref string szNazev, ref string szPaleta, ref string szJednotka, ref int nCislo)
 		{
+			szInfo = szCislo = szNazev = szPaleta = szJednotka = "";
+			nCislo = 0;
 			if (nKod1 == 4 && nKod2 == 1)
 			{
 				XElement doklad = m_sklad.Najdi(szDoklad, szKod);
@@ -279,6 +287,7 @@ namespace ObdeDor.Server
 						return 10;
 					uloha.Pocty[szKod] = nVydano + nPocet;
 					uloha.Hotovo.Add(szKod);
+					uloha.szSpz = szSpz;
 					szInfo = "Vydáno " + szKod + ": " + nPocet + " " + Atr(radek, "jednotka") + (szSpz.Length > 0 ? " na SPZ " + szSpz : "");
 					return 0;
 				case 2:
@@ -301,6 +310,8 @@ namespace ObdeDor.Server
 			ref string szInfo, ref int nIDRadekOut, ref string szPaleta, ref string szPozice, ref string szZbozi, ref string szNazev,
 			ref string szText, ref string szJednotka, ref int nPocetOut, ref int nIDTaskOut)
 		{
+			szInfo = szPaleta = szPozice = szZbozi = szNazev = szText = szJednotka = "";
+			nIDRadekOut = nPocetOut = nIDTaskOut = 0;
 			int nRet = Vyskladneni(nIDTask, nIDRadek, szKod, nPocet, nKod1, nKod2, ref szInfo, ref nIDRadekOut, ref szPaleta, ref szPozice, ref szZbozi, ref szNazev, ref szJednotka, ref nPocetOut, ref nIDTaskOut);
 			return Vypis(nRet, "BHT_Vyskl_EAN", "task=" + nIDTask, "code=" + nKod1 + "," + nKod2, "line=" + nIDRadek, "code=" + szKod, "count=" + nPocet);
 		}

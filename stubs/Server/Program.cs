@@ -16,17 +16,24 @@ namespace ObdeDor.Server
 		{
 			string szSoubor = args.Length > 2 ? args[2] : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sklad.xml");
 			Sklad sklad = new Sklad(szSoubor);
-			string szAdresa = "http://127.0.0.1:" + args[0] + "/" + args[1] + "/";
+			Hostuj(sklad, args[0], args[1]);
+			Console.WriteLine("server: listening at 127.0.0.1:" + args[0] + "/" + args[1] + ", data " + szSoubor + ", version " + sklad.Verze);
+			Thread.Sleep(Timeout.Infinite);
+		}
 
+		/// <summary>
+		/// Opens both services at the paths that EANKusWebService and TerminalWebService build.
+		/// </summary>
+		public static ServiceHost[] Hostuj(Sklad sklad, string szPort, string szSluzba)
+		{
+			string szAdresa = "http://127.0.0.1:" + szPort + "/" + szSluzba + "/";
 			ServiceHost ean = new ServiceHost(new EANKusService(sklad), new Uri(szAdresa + "EANKusWebService.asmx"));
 			ean.AddServiceEndpoint(typeof(IEANKusService), new BasicHttpBinding(), "");
 			ean.Open();
 			ServiceHost terminal = new ServiceHost(new TerminalService(sklad), new Uri(szAdresa + "TerminalWebService.asmx"));
 			terminal.AddServiceEndpoint(typeof(ITerminalService), new BasicHttpBinding(), "");
 			terminal.Open();
-
-			Console.WriteLine("server: listening at " + szAdresa + ", data " + szSoubor + ", version " + sklad.Verze);
-			Thread.Sleep(Timeout.Infinite);
+			return new ServiceHost[] { ean, terminal };
 		}
 	}
 }

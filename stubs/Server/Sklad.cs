@@ -116,6 +116,11 @@ namespace ObdeDor.Server
 		public HashSet<string> Hotovo { get; private set; }
 
 		/// <summary>
+		/// The licence plate that the pallets were issued onto.
+		/// </summary>
+		public string szSpz { get; set; }
+
+		/// <summary>
 		/// Picking lines reported as missing (Není).
 		/// </summary>
 		public HashSet<string> Chybi { get; private set; }

@@ -12,7 +12,7 @@ namespace ObdeDor.Server
 		string BHT_Verze();
 	}
 
-	[ServiceBehavior(InstanceContextMode = InstanceContextMode.Single)]
+	[ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, UseSynchronizationContext = false)]
 	public class TerminalService : ITerminalService
 	{
 		private Sklad m_sklad;
