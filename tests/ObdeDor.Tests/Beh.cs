@@ -150,14 +150,15 @@ namespace ObdeDor.Tests
 				casovac.Dispose();
 				if (m_bKonec)
 					return;
-				if (!m_bZobrazena || Application.OpenForms.Count == 0)
+				Form horni = Application.OpenForms.Count > 0 ? Application.OpenForms[Application.OpenForms.Count - 1] : null;
+				// Wait for the entry screen to be shown, and for a form that is closing to close.
+				if (!m_bZobrazena || horni == null || horni.DialogResult != DialogResult.None)
 				{
 					Naplanuj();
 					return;
 				}
 				foreach (Form f in Application.OpenForms)
 					m_formulare.Add(f);
-				Form horni = Application.OpenForms[Application.OpenForms.Count - 1];
 				if (m_chyba != null || m_kroky.Count == 0)
 				{
 					Zavri(horni);
