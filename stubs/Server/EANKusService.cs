@@ -58,6 +58,19 @@ namespace ObdeDor.Server
 			return nVysledek;
 		}
 
+		/// <summary>
+		/// A known document of kind szDruh starts a new task: its id and an info line; else 1.
+		/// </summary>
+		private int ZahajUlohu(string szDruh, string szKod, string szPopis, ref string szInfo, ref int nIDTask)
+		{
+			XElement doklad = m_sklad.Najdi(szDruh, szKod);
+			if (doklad == null)
+				return 1;
+			nIDTask = m_sklad.NovaUloha(doklad).nID;
+			szInfo = szPopis + szKod;
+			return 0;
+		}
+
 		private static string Atr(XElement e, string szAtribut)
 		{
 			return (string)e.Attribute(szAtribut) ?? "";
@@ -80,14 +93,7 @@ namespace ObdeDor.Server
 			ref string szInfo, ref string szCisloZbozi, ref string szNazev, ref string szJednotka, ref int nVysledek)
 		{
 			if (nKod == 10 && nRezim == 1)
-			{
-				XElement prijemka = m_sklad.Najdi("prijemka", szEAN);
-				if (prijemka == null)
-					return 1;
-				nVysledek = m_sklad.NovaUloha(prijemka).nID;
-				szInfo = "Příjemka " + szEAN;
-				return 0;
-			}
+				return ZahajUlohu("prijemka", szEAN, "Příjemka ", ref szInfo, ref nVysledek);
 			Uloha uloha = m_sklad.Uloha(nIDTask, "prijemka");
 			if (uloha == null)
 				return 1;
@@ -252,14 +258,7 @@ namespace ObdeDor.Server
 			szInfo = szCislo = szNazev = szPaleta = szJednotka = "";
 			nCislo = 0;
 			if (nKod1 == 4 && nKod2 == 1)
-			{
-				XElement doklad = m_sklad.Najdi(szDoklad, szKod);
-				if (doklad == null)
-					return 1;
-				nCislo = m_sklad.NovaUloha(doklad).nID;
-				szInfo = "Výdejka " + szKod;
-				return 0;
-			}
+				return ZahajUlohu(szDoklad, szKod, "Výdejka ", ref szInfo, ref nCislo);
 			Uloha uloha = m_sklad.Uloha(nIDTask, szDoklad);
 			if (uloha == null)
 				return 1;
@@ -321,14 +320,7 @@ namespace ObdeDor.Server
 			ref string szJednotka, ref int nPocetOut, ref int nIDTaskOut)
 		{
 			if (nKod1 == 5 && nKod2 == 1)
-			{
-				XElement seznam = m_sklad.Najdi("vyskladneni", szKod);
-				if (seznam == null)
-					return 1;
-				nIDTaskOut = m_sklad.NovaUloha(seznam).nID;
-				szInfo = "Vyskladnění " + szKod;
-				return 0;
-			}
+				return ZahajUlohu("vyskladneni", szKod, "Vyskladnění ", ref szInfo, ref nIDTaskOut);
 			Uloha uloha = m_sklad.Uloha(nIDTask, "vyskladneni");
 			if (uloha == null)
 				return 1;
