@@ -98,8 +98,7 @@ namespace ObdeDor
     #endregion
 
     /// <summary>
-    /// Empty input is read as 0. The key filter lets '.' through, and Convert.ToInt32 throws on
-    /// text like "1.5". Nothing here catches that exception.
+    /// Empty input is read as 0. The key filter lets only digits into the box.
     /// </summary>
     private void butOK_Click(object sender, System.EventArgs e)
     {
@@ -115,7 +114,7 @@ namespace ObdeDor
     }
 
     /// <summary>
-    /// Drops every key except digits and '.'. Backspace is dropped too, because it is not a digit.
+    /// Drops every key except digits and Backspace.
     /// </summary>
     private void txtPocet_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
     {   
@@ -125,7 +124,7 @@ namespace ObdeDor
         txt = (TextBox) sender;
         if  (txt==txtPocet)
         {
-          if ((!Char.IsDigit(e.KeyChar))&&(e.KeyChar!='.'))
+          if ((!Char.IsDigit(e.KeyChar))&&(e.KeyChar!='\b'))
           {
             e.Handled = true;
           }

@@ -112,8 +112,7 @@ namespace ObdeDor
 
         private void butOK_Click(object sender, System.EventArgs e)
         {
-            // An empty box yields 0 instead of throwing. The key filter lets '.' through, so text
-            // such as "1.5" makes Convert.ToInt32 throw a FormatException here.
+            // An empty box yields 0 instead of throwing. The key filter lets only digits in.
             nPocet = txtPocet.Text.Length > 0 ? Convert.ToInt32(txtPocet.Text) : 0;
             this.DialogResult = DialogResult.OK;
             this.Close();
@@ -133,9 +132,8 @@ namespace ObdeDor
             TextBox txt = (TextBox)sender;
             if (txt == txtPocet)
             {
-                // Digits and '.' only. Backspace is filtered out too, so the box cannot be edited
-                // by deleting characters.
-                if (!char.IsDigit(e.KeyChar) && e.KeyChar != '.')
+                // Digits and Backspace only.
+                if (!char.IsDigit(e.KeyChar) && e.KeyChar != '\b')
                 {
                     e.Handled = true;
                 }

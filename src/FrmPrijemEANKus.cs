@@ -241,6 +241,7 @@ namespace ObdeDor
             this.txtZbozi.Size = new System.Drawing.Size(132, 23);
             this.txtZbozi.TabIndex = 3;
             this.txtZbozi.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.but_KeyPress);
+            this.txtZbozi.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.frm_KeyPress);
             // 
             // txtCislo
             // 
@@ -409,8 +410,9 @@ namespace ObdeDor
 		private void frm_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
 		{
 			char cText = e.KeyChar;
-			// An Enter reaching the form from the item field sends the typed text as if it had
-			// been scanned. Keys from anything other than a text box go to the hotkeys.
+			// An Enter in the item field sends the typed text as if it had been scanned: the box is
+			// emptied first, so the code is looked up and not taken as the item already shown. Keys
+			// from anything other than a text box go to the hotkeys.
 			if(sender.GetType() == typeof(System.Windows.Forms.TextBox))
 			{
 				if(cText == (char)13)
@@ -418,7 +420,9 @@ namespace ObdeDor
 					System.Windows.Forms.TextBox fld = (System.Windows.Forms.TextBox)sender;
 					if(fld == txtZbozi)
 					{
-						this.SendKod(txtZbozi.Text) ;
+						string kod = txtZbozi.Text;
+						txtZbozi.Text = "";
+						this.SendKod(kod) ;
 					}
 				}
 			}
@@ -811,63 +815,72 @@ namespace ObdeDor
                 this.UnRegisterEventScanner();
                 form = new FormJiny();
 
-                if ((form.ShowDialog()) == DialogResult.OK)
+                try
                 {
-                    textError = "";
-                    retSQL = "";
-                    textErrorCode = "";
-                    retTextErrorLong = "";
-                    retSQLDouble = 0;
-                    retSQL1 = "";
-                    retSQL2 = "";
-                    nMnozstvi = 0;
-                    retVal = 0;
-                    retSQLInt1 = 0;
-                    retSQLInt2 = 0;
-
-                    // nMnozstvi is read from the dialog and sent as the count below.
-                    nMnozstvi = form.nPocet;
-
-                    // Processing code 8 (different count) is sent with mode 2, which writes
-                    // instead of only checking.
-                    retVal = eanKusWS.WebServicesEAN.BHT_Kont_Prij_EAN(nIDUser,
-                                        nIDBht,
-                                        nIDTask,
-                                        txtZbozi.Text,
-                                        0, //cislo zbozi
-                                        nMnozstvi,
-                                        "", //nazev zbozi
-                                        txtPaleta.Text,
-                                        "0", //rezim 1 = ean kusu
-                                        txtCislo.Text, //ean kusu
-                                        0, //mnozstvi na balení u rezimu 5,6
-                                        8, //jiny pocet
-                                        2, //zapis EAN
-                                        ref retSQL,
-                                        ref textError,
-                                        ref textErrorCode,
-                                        ref retTextErrorLong,
-                                        ref retSQLInt1,
-                                        ref retSQL1,
-                                        ref retSQLDouble,
-                                        ref retSQL2,
-                                        ref retSQLInt2);
-                    lblInfo.Text = retSQL;
-                    if (retVal == 0)
+                    if ((form.ShowDialog()) == DialogResult.OK)
                     {
-                        txtPaleta.Focus();
-                    }
-                    else
-                    {
-                        _scanner.ErrorBeep();
-                        if (retVal == 998) //pokud je počet zadáním na PDA, budeme zobrazovat toto
-                            MessageBox.Show(cisChyba.GetErrText(retVal));
+                        textError = "";
+                        retSQL = "";
+                        textErrorCode = "";
+                        retTextErrorLong = "";
+                        retSQLDouble = 0;
+                        retSQL1 = "";
+                        retSQL2 = "";
+                        nMnozstvi = 0;
+                        retVal = 0;
+                        retSQLInt1 = 0;
+                        retSQLInt2 = 0;
+
+                        // nMnozstvi is read from the dialog and sent as the count below.
+                        nMnozstvi = form.nPocet;
+
+                        // Processing code 8 (different count) is sent with mode 2, which writes
+                        // instead of only checking.
+                        retVal = eanKusWS.WebServicesEAN.BHT_Kont_Prij_EAN(nIDUser,
+                                            nIDBht,
+                                            nIDTask,
+                                            txtZbozi.Text,
+                                            0, //cislo zbozi
+                                            nMnozstvi,
+                                            "", //nazev zbozi
+                                            txtPaleta.Text,
+                                            "0", //rezim 1 = ean kusu
+                                            txtCislo.Text, //ean kusu
+                                            0, //mnozstvi na balení u rezimu 5,6
+                                            8, //jiny pocet
+                                            2, //zapis EAN
+                                            ref retSQL,
+                                            ref textError,
+                                            ref textErrorCode,
+                                            ref retTextErrorLong,
+                                            ref retSQLInt1,
+                                            ref retSQL1,
+                                            ref retSQLDouble,
+                                            ref retSQL2,
+                                            ref retSQLInt2);
+                        lblInfo.Text = retSQL;
+                        if (retVal == 0)
+                        {
+                            txtPaleta.Focus();
+                        }
                         else
-                            MessageBox.Show(cisChyba.GetErrText(retVal));
+                        {
+                            _scanner.ErrorBeep();
+                            if (retVal == 998) //pokud je počet zadáním na PDA, budeme zobrazovat toto
+                                MessageBox.Show(cisChyba.GetErrText(retVal));
+                            else
+                                MessageBox.Show(cisChyba.GetErrText(retVal));
 
-                        butJiny.Focus();
+                            butJiny.Focus();
+                        }
                     }
                 }
+                catch (Exception exc)
+                {
+                    MessageBox.Show(exc.Message);
+                    MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
+                }
+                form.Dispose();
                 // Re-attached only on this branch, matching the detach above. The else branch
                 // never detached the handler.
                 this.RegisterEventScanner();
@@ -896,42 +909,50 @@ namespace ObdeDor
 			string retSQL1 = "", retSQL2 = "";
 			int retSQLInt2 = 0;
 
-			// Processing code 5 with mode 2 records the pause. The form closes only if the service
-			// accepts it.
-			retVal = eanKusWS.WebServicesEAN.BHT_Kont_Prij_EAN(nIDUser,
-									nIDBht,
-									nIDTask,
-									txtZbozi.Text,
-									0, //cislo zbozi
-									System.Convert.ToInt32(txtPocetBaleni.Text.Length > 0 ? txtPocetBaleni.Text : "0"),
-									"", //nazev zbozi
-									txtPaleta.Text,
-									"0", //rezim 1 = ean kusu
-									"", //ean kusu
-									0, //mnozstvi na balení u rezimu 5,6
-									5, //KP_PREHODIT_PALETU, 
-									2, //ZAPIS,
-									ref retSQL,
-									ref textError,
-									ref textErrorCode,
-									ref retTextErrorLong,
-									ref retSQLInt1,
-									ref retSQL1,
-									ref retSQLDouble,
-									ref retSQL2,
-									ref retSQLInt2);
-			lblInfo.Text = retSQL;
-			if(retVal == 0)
+			try
 			{
-				// Setting DialogResult closes a modally shown form. Cancel is the result both for
-				// a pause and for finishing the work.
-				DialogResult = DialogResult.Cancel;
+				// Processing code 5 with mode 2 records the pause. The form closes only if the service
+				// accepts it.
+				retVal = eanKusWS.WebServicesEAN.BHT_Kont_Prij_EAN(nIDUser,
+										nIDBht,
+										nIDTask,
+										txtZbozi.Text,
+										0, //cislo zbozi
+										System.Convert.ToInt32(txtPocetBaleni.Text.Length > 0 ? txtPocetBaleni.Text : "0"),
+										"", //nazev zbozi
+										txtPaleta.Text,
+										"0", //rezim 1 = ean kusu
+										"", //ean kusu
+										0, //mnozstvi na balení u rezimu 5,6
+										5, //KP_PREHODIT_PALETU, 
+										2, //ZAPIS,
+										ref retSQL,
+										ref textError,
+										ref textErrorCode,
+										ref retTextErrorLong,
+										ref retSQLInt1,
+										ref retSQL1,
+										ref retSQLDouble,
+										ref retSQL2,
+										ref retSQLInt2);
+				lblInfo.Text = retSQL;
+				if(retVal == 0)
+				{
+					// Setting DialogResult closes a modally shown form. Cancel is the result both for
+					// a pause and for finishing the work.
+					DialogResult = DialogResult.Cancel;
+				}
+				else
+				{
+					_scanner.ErrorBeep();
+					MessageBox.Show(cisChyba.GetErrText(retVal));
+					txtZbozi.Focus();
+				}
 			}
-			else
+			catch (Exception exc)
 			{
-				_scanner.ErrorBeep();
-				MessageBox.Show(cisChyba.GetErrText(retVal));
-				txtZbozi.Focus();
+				MessageBox.Show(exc.Message);
+				MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
 			}
 		}
 		#endregion
@@ -953,32 +974,8 @@ namespace ObdeDor
 
             retVal = 999;
             
-            retVal = eanKusWS.WebServicesEAN.BHT_Kont_Prij_EAN(nIDUser,
-                                    nIDBht,
-                                    nIDTask,
-                                    txtZbozi.Text,
-                                    0, //cislo zbozi
-                                    System.Convert.ToInt32(txtPocetBaleni.Text.Length > 0 ? txtPocetBaleni.Text : "0"),
-                                    "", //nazev zbozi
-                                    txtPaleta.Text,
-                                    "0", //rezim 1 = ean kusu
-                                    "", //ean kusu
-                                    0, //mnozstvi na balení u rezimu 5,6
-                                    3, //KP_MNOZSTVI_POTVZBO, 
-                                    1, //KONTROLA,
-                                    ref retSQL,
-                                    ref textError,
-                                    ref textErrorCode,
-                                    ref retTextErrorLong,
-                                    ref retSQLInt1,
-                                    ref retSQL1,
-                                    ref retSQLDouble,
-                                    ref retSQL2,
-                                    ref retSQLInt2);
-            lblInfo.Text = retSQL;
-            if (retVal == 0)
+            try
             {
-                // The piece check runs only after the count step has returned 0 on this branch.
                 retVal = eanKusWS.WebServicesEAN.BHT_Kont_Prij_EAN(nIDUser,
                                         nIDBht,
                                         nIDTask,
@@ -990,7 +987,7 @@ namespace ObdeDor
                                         "0", //rezim 1 = ean kusu
                                         "", //ean kusu
                                         0, //mnozstvi na balení u rezimu 5,6
-                                        4, //KP_KONTROLA_KUSU_EAN, 
+                                        3, //KP_MNOZSTVI_POTVZBO, 
                                         1, //KONTROLA,
                                         ref retSQL,
                                         ref textError,
@@ -1001,10 +998,10 @@ namespace ObdeDor
                                         ref retSQLDouble,
                                         ref retSQL2,
                                         ref retSQLInt2);
+                lblInfo.Text = retSQL;
                 if (retVal == 0)
                 {
-                    // Mode 3 on processing code 6 ends the editor. Only a 0 result here closes the
-                    // form.
+                    // The piece check runs only after the count step has returned 0 on this branch.
                     retVal = eanKusWS.WebServicesEAN.BHT_Kont_Prij_EAN(nIDUser,
                                             nIDBht,
                                             nIDTask,
@@ -1016,8 +1013,8 @@ namespace ObdeDor
                                             "0", //rezim 1 = ean kusu
                                             "", //ean kusu
                                             0, //mnozstvi na balení u rezimu 5,6
-                                            6, //KP_NOVY_PRIJEM, 
-                                            3, //2 + 1 konec  - ukončení editoru
+                                            4, //KP_KONTROLA_KUSU_EAN, 
+                                            1, //KONTROLA,
                                             ref retSQL,
                                             ref textError,
                                             ref textErrorCode,
@@ -1027,10 +1024,43 @@ namespace ObdeDor
                                             ref retSQLDouble,
                                             ref retSQL2,
                                             ref retSQLInt2);
-                    lblInfo.Text = retSQL;
                     if (retVal == 0)
                     {
-                        DialogResult = DialogResult.Cancel;
+                        // Mode 3 on processing code 6 ends the editor. Only a 0 result here closes the
+                        // form.
+                        retVal = eanKusWS.WebServicesEAN.BHT_Kont_Prij_EAN(nIDUser,
+                                                nIDBht,
+                                                nIDTask,
+                                                txtZbozi.Text,
+                                                0, //cislo zbozi
+                                                System.Convert.ToInt32(txtPocetBaleni.Text.Length > 0 ? txtPocetBaleni.Text : "0"),
+                                                "", //nazev zbozi
+                                                txtPaleta.Text,
+                                                "0", //rezim 1 = ean kusu
+                                                "", //ean kusu
+                                                0, //mnozstvi na balení u rezimu 5,6
+                                                6, //KP_NOVY_PRIJEM, 
+                                                3, //2 + 1 konec  - ukončení editoru
+                                                ref retSQL,
+                                                ref textError,
+                                                ref textErrorCode,
+                                                ref retTextErrorLong,
+                                                ref retSQLInt1,
+                                                ref retSQL1,
+                                                ref retSQLDouble,
+                                                ref retSQL2,
+                                                ref retSQLInt2);
+                        lblInfo.Text = retSQL;
+                        if (retVal == 0)
+                        {
+                            DialogResult = DialogResult.Cancel;
+                        }
+                        else
+                        {
+                            _scanner.ErrorBeep();
+                            MessageBox.Show(cisChyba.GetErrText(retVal));
+                            txtZbozi.Focus();
+                        }
                     }
                     else
                     {
@@ -1038,43 +1068,12 @@ namespace ObdeDor
                         MessageBox.Show(cisChyba.GetErrText(retVal));
                         txtZbozi.Focus();
                     }
+
                 }
                 else
                 {
-                    _scanner.ErrorBeep();
-                    MessageBox.Show(cisChyba.GetErrText(retVal));
-                    txtZbozi.Focus();
-                }
-
-            }
-            else
-            {
-                // This branch is reached when the count confirmation was refused. The finish is
-                // still attempted with the piece check and the close.
-                retVal = eanKusWS.WebServicesEAN.BHT_Kont_Prij_EAN(nIDUser,
-                                        nIDBht,
-                                        nIDTask,
-                                        txtZbozi.Text,
-                                        0, //cislo zbozi
-                                        System.Convert.ToInt32(txtPocetBaleni.Text.Length > 0 ? txtPocetBaleni.Text : "0"),
-                                        "", //nazev zbozi
-                                        txtPaleta.Text,
-                                        "0", //rezim 1 = ean kusu
-                                        "", //ean kusu
-                                        0, //mnozstvi na balení u rezimu 5,6
-                                        4, //KP_KONTROLA_KUSU_EAN, 
-                                        1, //KONTROLA,
-                                        ref retSQL,
-                                        ref textError,
-                                        ref textErrorCode,
-                                        ref retTextErrorLong,
-                                        ref retSQLInt1,
-                                        ref retSQL1,
-                                        ref retSQLDouble,
-                                        ref retSQL2,
-                                        ref retSQLInt2);
-                if (retVal == 0)
-                {
+                    // This branch is reached when the count confirmation was refused. The finish is
+                    // still attempted with the piece check and the close.
                     retVal = eanKusWS.WebServicesEAN.BHT_Kont_Prij_EAN(nIDUser,
                                             nIDBht,
                                             nIDTask,
@@ -1086,8 +1085,8 @@ namespace ObdeDor
                                             "0", //rezim 1 = ean kusu
                                             "", //ean kusu
                                             0, //mnozstvi na balení u rezimu 5,6
-                                            6, //KP_NOVY_PRIJEM, 
-                                            3, //2 + 1 konec  - ukončení editoru
+                                            4, //KP_KONTROLA_KUSU_EAN, 
+                                            1, //KONTROLA,
                                             ref retSQL,
                                             ref textError,
                                             ref textErrorCode,
@@ -1099,25 +1098,55 @@ namespace ObdeDor
                                             ref retSQLInt2);
                     if (retVal == 0)
                     {
-                        DialogResult = DialogResult.Cancel;
+                        retVal = eanKusWS.WebServicesEAN.BHT_Kont_Prij_EAN(nIDUser,
+                                                nIDBht,
+                                                nIDTask,
+                                                txtZbozi.Text,
+                                                0, //cislo zbozi
+                                                System.Convert.ToInt32(txtPocetBaleni.Text.Length > 0 ? txtPocetBaleni.Text : "0"),
+                                                "", //nazev zbozi
+                                                txtPaleta.Text,
+                                                "0", //rezim 1 = ean kusu
+                                                "", //ean kusu
+                                                0, //mnozstvi na balení u rezimu 5,6
+                                                6, //KP_NOVY_PRIJEM, 
+                                                3, //2 + 1 konec  - ukončení editoru
+                                                ref retSQL,
+                                                ref textError,
+                                                ref textErrorCode,
+                                                ref retTextErrorLong,
+                                                ref retSQLInt1,
+                                                ref retSQL1,
+                                                ref retSQLDouble,
+                                                ref retSQL2,
+                                                ref retSQLInt2);
+                        if (retVal == 0)
+                        {
+                            DialogResult = DialogResult.Cancel;
+                        }
+                        else
+                        {
+                            _scanner.ErrorBeep();
+                            MessageBox.Show(cisChyba.GetErrText(retVal));
+                        }
+                        // Focus returns to the pallet field even after a successful close, which has
+                        // no effect once the form is closing.
+                        txtPaleta.Focus();
+
                     }
                     else
                     {
                         _scanner.ErrorBeep();
                         MessageBox.Show(cisChyba.GetErrText(retVal));
+                        txtPaleta.Focus();
                     }
-                    // Focus returns to the pallet field even after a successful close, which has
-                    // no effect once the form is closing.
-                    txtPaleta.Focus();
 
                 }
-                else
-                {
-                    _scanner.ErrorBeep();
-                    MessageBox.Show(cisChyba.GetErrText(retVal));
-                    txtPaleta.Focus();
-                }
-
+            }
+            catch (Exception exc)
+            {
+                MessageBox.Show(exc.Message);
+                MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
             }
         }
         #endregion

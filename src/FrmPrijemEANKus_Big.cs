@@ -202,6 +202,7 @@ namespace ObdeDor
             this.txtZbozi.Size = new System.Drawing.Size(358, 31);
             this.txtZbozi.TabIndex = 3;
             this.txtZbozi.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.but_KeyPress);
+            this.txtZbozi.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.frm_KeyPress);
             // 
             // txtCislo
             // 
@@ -373,8 +374,8 @@ namespace ObdeDor
         {
             char cText = e.KeyChar;
             TextBox t;
-            // Typed keys reach this handler with the form as sender, so this branch only runs when
-            // the sender is a text box.
+            // An Enter in the goods box sends the typed code as a scan: the box is emptied first, so
+            // the code is looked up and not taken as the goods already shown.
             if (sender.GetType() == typeof(System.Windows.Forms.TextBox))
             {
                 if (cText == '\r')
@@ -384,7 +385,9 @@ namespace ObdeDor
                         t = (TextBox)sender;
                         if (t == txtZbozi)
                         {
-                            SendKod(txtZbozi.Text);
+                            string kod = txtZbozi.Text;
+                            txtZbozi.Text = "";
+                            SendKod(kod);
                         }
                     }
                 }
@@ -749,40 +752,49 @@ namespace ObdeDor
                 UnRegisterEventScanner();
                 FormJiny_Big formA = new FormJiny_Big();
 
-                if (formA.ShowDialog() == DialogResult.OK)
+                try
                 {
-                    int Result = 0;
-                    int nPom = 0;
-
-                    string sInfo = "";
-                    string szObsahR = "";
-                    string szObsahS = "";
-                    int send = 0;
-                    string vazba = "";
-                    double mnoz = 0;
-                    string jedn = "";
-                    int nPocetBaleni = 0;  
-                    // nPom is read from the dialog and sent as the count in the call below.
-                    nPom = formA.nPocet;
-                    // szObsahS is passed for two ref parameters, so both outputs land in one
-                    // variable.
-                    Result = eanKusWS.WebServicesEAN.BHT_Kont_Prij_EAN(m_nIDUser, m_nIDBht, m_nIDTask, txtZbozi.Text, 0, nPom, "", txtPaleta.Text, "0", txtCislo.Text
-                                                                          , 0, 8, 2, ref sInfo, ref szObsahR, ref szObsahS, ref szObsahS, ref send, ref vazba, ref mnoz, ref jedn, ref nPocetBaleni);
-                    lblInfo.Text = sInfo;
-                    if (Result == 0)
-                        txtPaleta.Focus();
-                    else
+                    if (formA.ShowDialog() == DialogResult.OK)
                     {
-                        _scanner.ErrorBeep();
-                        if (Result == 998)
-                            MessageBox.Show(m_cisChyba.GetErrText(Result));
+                        int Result = 0;
+                        int nPom = 0;
 
+                        string sInfo = "";
+                        string szObsahR = "";
+                        string szObsahS = "";
+                        int send = 0;
+                        string vazba = "";
+                        double mnoz = 0;
+                        string jedn = "";
+                        int nPocetBaleni = 0;  
+                        // nPom is read from the dialog and sent as the count in the call below.
+                        nPom = formA.nPocet;
+                        // szObsahS is passed for two ref parameters, so both outputs land in one
+                        // variable.
+                        Result = eanKusWS.WebServicesEAN.BHT_Kont_Prij_EAN(m_nIDUser, m_nIDBht, m_nIDTask, txtZbozi.Text, 0, nPom, "", txtPaleta.Text, "0", txtCislo.Text
+                                                                              , 0, 8, 2, ref sInfo, ref szObsahR, ref szObsahS, ref szObsahS, ref send, ref vazba, ref mnoz, ref jedn, ref nPocetBaleni);
+                        lblInfo.Text = sInfo;
+                        if (Result == 0)
+                            txtPaleta.Focus();
                         else
-                            MessageBox.Show(m_cisChyba.GetErrText(Result));
+                        {
+                            _scanner.ErrorBeep();
+                            if (Result == 998)
+                                MessageBox.Show(m_cisChyba.GetErrText(Result));
+
+                            else
+                                MessageBox.Show(m_cisChyba.GetErrText(Result));
                         
-                        butJiny.Focus();
+                            butJiny.Focus();
+                        }
                     }
                 }
+                catch (Exception es)
+                {
+                    MessageBox.Show(es.Message);
+                    MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
+                }
+                formA.Dispose();
                 RegisterEventScanner();
             }
             else
@@ -806,20 +818,28 @@ namespace ObdeDor
             double mnoz = 0;
             string jedn = "";
             int nPocetBaleni = 0;  
-            Result = eanKusWS.WebServicesEAN.BHT_Kont_Prij_EAN(m_nIDUser, m_nIDBht, m_nIDTask, txtZbozi.Text, 0, Convert.ToInt32(txtPocetBaleni.Text.Length > 0 ? txtPocetBaleni.Text : "0"), "", txtPaleta.Text, "0", "", 0
-                                                                  , 5, 2, ref sInfo, ref szObsahR, ref szObsah, ref szObsahS, ref send, ref vazba, ref mnoz, ref jedn, ref nPocetBaleni);
-            lblInfo.Text = sInfo;
-            // Cancel as DialogResult closes the modal form. The caller cannot tell an interrupt
-            // from a finish by this value.
-            if (Result == 0)
+            try
             {
-                DialogResult = DialogResult.Cancel;
+                Result = eanKusWS.WebServicesEAN.BHT_Kont_Prij_EAN(m_nIDUser, m_nIDBht, m_nIDTask, txtZbozi.Text, 0, Convert.ToInt32(txtPocetBaleni.Text.Length > 0 ? txtPocetBaleni.Text : "0"), "", txtPaleta.Text, "0", "", 0
+                                                                      , 5, 2, ref sInfo, ref szObsahR, ref szObsah, ref szObsahS, ref send, ref vazba, ref mnoz, ref jedn, ref nPocetBaleni);
+                lblInfo.Text = sInfo;
+                // Cancel as DialogResult closes the modal form. The caller cannot tell an interrupt
+                // from a finish by this value.
+                if (Result == 0)
+                {
+                    DialogResult = DialogResult.Cancel;
+                }
+                else
+                {
+                    _scanner.ErrorBeep();
+                    MessageBox.Show(m_cisChyba.GetErrText(Result));  
+                    txtZbozi.Focus();
+                }
             }
-            else
+            catch (Exception es)
             {
-                _scanner.ErrorBeep();
-                MessageBox.Show(m_cisChyba.GetErrText(Result));  
-                txtZbozi.Focus();
+                MessageBox.Show(es.Message);
+                MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
             }
 
         }
@@ -837,25 +857,34 @@ namespace ObdeDor
             double mnoz = 0;
             string jedn = "";
             int nPocetBaleni = 0;  
-            // Three calls run in a chain. Each later call runs only if the one before it returned
-            // zero, and the form closes only after the last one.
-            Result = eanKusWS.WebServicesEAN.BHT_Kont_Prij_EAN(m_nIDUser, m_nIDBht, m_nIDTask, txtZbozi.Text, 0, Convert.ToInt32(txtPocetBaleni.Text.Length > 0 ? txtPocetBaleni.Text : "0"), "", txtPaleta.Text, "0", "", 0
-                                                                  , 3, 1, ref sInfo, ref szObsahR, ref szObsah, ref szObsahS, ref send, ref vazba, ref mnoz, ref jedn, ref nPocetBaleni);
-            lblInfo.Text = sInfo;
-            if ( Result == 0 )
+            try
             {
-                // No lblInfo update follows this call, so its info text shows only if a later call
-                // succeeds and writes it.
+                // Three calls run in a chain. Each later call runs only if the one before it returned
+                // zero, and the form closes only after the last one.
                 Result = eanKusWS.WebServicesEAN.BHT_Kont_Prij_EAN(m_nIDUser, m_nIDBht, m_nIDTask, txtZbozi.Text, 0, Convert.ToInt32(txtPocetBaleni.Text.Length > 0 ? txtPocetBaleni.Text : "0"), "", txtPaleta.Text, "0", "", 0
-                                                                       , 4, 1, ref sInfo, ref szObsahR, ref szObsah, ref szObsahS, ref send, ref vazba, ref mnoz, ref jedn, ref nPocetBaleni);
+                                                                      , 3, 1, ref sInfo, ref szObsahR, ref szObsah, ref szObsahS, ref send, ref vazba, ref mnoz, ref jedn, ref nPocetBaleni);
+                lblInfo.Text = sInfo;
                 if ( Result == 0 )
-                {            
+                {
+                    // No lblInfo update follows this call, so its info text shows only if a later call
+                    // succeeds and writes it.
                     Result = eanKusWS.WebServicesEAN.BHT_Kont_Prij_EAN(m_nIDUser, m_nIDBht, m_nIDTask, txtZbozi.Text, 0, Convert.ToInt32(txtPocetBaleni.Text.Length > 0 ? txtPocetBaleni.Text : "0"), "", txtPaleta.Text, "0", "", 0
-                                                                          , 6, 3, ref sInfo, ref szObsahR, ref szObsah, ref szObsahS, ref send, ref vazba, ref mnoz, ref jedn, ref nPocetBaleni);
-                    lblInfo.Text = sInfo;
+                                                                           , 4, 1, ref sInfo, ref szObsahR, ref szObsah, ref szObsahS, ref send, ref vazba, ref mnoz, ref jedn, ref nPocetBaleni);
                     if ( Result == 0 )
-                    {
-                        DialogResult = DialogResult.Cancel;
+                    {            
+                        Result = eanKusWS.WebServicesEAN.BHT_Kont_Prij_EAN(m_nIDUser, m_nIDBht, m_nIDTask, txtZbozi.Text, 0, Convert.ToInt32(txtPocetBaleni.Text.Length > 0 ? txtPocetBaleni.Text : "0"), "", txtPaleta.Text, "0", "", 0
+                                                                              , 6, 3, ref sInfo, ref szObsahR, ref szObsah, ref szObsahS, ref send, ref vazba, ref mnoz, ref jedn, ref nPocetBaleni);
+                        lblInfo.Text = sInfo;
+                        if ( Result == 0 )
+                        {
+                            DialogResult = DialogResult.Cancel;
+                        }
+                        else
+                        {
+                            _scanner.ErrorBeep();
+                            MessageBox.Show(m_cisChyba.GetErrText(Result));
+                            txtZbozi.Focus();
+                        }
                     }
                     else
                     {
@@ -866,38 +895,37 @@ namespace ObdeDor
                 }
                 else
                 {
-                    _scanner.ErrorBeep();
-                    MessageBox.Show(m_cisChyba.GetErrText(Result));
-                    txtZbozi.Focus();
-                }
-            }
-            else
-            {
-                Result = eanKusWS.WebServicesEAN.BHT_Kont_Prij_EAN(m_nIDUser, m_nIDBht, m_nIDTask, txtZbozi.Text, 0, Convert.ToInt32(txtPocetBaleni.Text.Length > 0 ? txtPocetBaleni.Text : "0"), "", txtPaleta.Text, "0", "", 0
-                                                                       , 4, 1, ref sInfo, ref szObsahR, ref szObsah, ref szObsahS, ref send, ref vazba, ref mnoz, ref jedn, ref nPocetBaleni);
-                if (Result == 0)
-                {
                     Result = eanKusWS.WebServicesEAN.BHT_Kont_Prij_EAN(m_nIDUser, m_nIDBht, m_nIDTask, txtZbozi.Text, 0, Convert.ToInt32(txtPocetBaleni.Text.Length > 0 ? txtPocetBaleni.Text : "0"), "", txtPaleta.Text, "0", "", 0
-                                                                          , 6, 3, ref sInfo, ref szObsahR, ref szObsah, ref szObsahS, ref send, ref vazba, ref mnoz, ref jedn, ref nPocetBaleni);
+                                                                           , 4, 1, ref sInfo, ref szObsahR, ref szObsah, ref szObsahS, ref send, ref vazba, ref mnoz, ref jedn, ref nPocetBaleni);
                     if (Result == 0)
                     {
-                       DialogResult = DialogResult.Cancel;
+                        Result = eanKusWS.WebServicesEAN.BHT_Kont_Prij_EAN(m_nIDUser, m_nIDBht, m_nIDTask, txtZbozi.Text, 0, Convert.ToInt32(txtPocetBaleni.Text.Length > 0 ? txtPocetBaleni.Text : "0"), "", txtPaleta.Text, "0", "", 0
+                                                                              , 6, 3, ref sInfo, ref szObsahR, ref szObsah, ref szObsahS, ref send, ref vazba, ref mnoz, ref jedn, ref nPocetBaleni);
+                        if (Result == 0)
+                        {
+                           DialogResult = DialogResult.Cancel;
+                        }
+                        else
+                        {
+                            _scanner.ErrorBeep();
+                            MessageBox.Show(m_cisChyba.GetErrText(Result));
+                        }
+                        // Focus moves to the pallet box even when the form is closing.
+                        txtPaleta.Focus();
                     }
                     else
                     {
                         _scanner.ErrorBeep();
                         MessageBox.Show(m_cisChyba.GetErrText(Result));
+                        txtPaleta.Focus();
                     }
-                    // Focus moves to the pallet box even when the form is closing.
-                    txtPaleta.Focus();
-                }
-                else
-                {
-                    _scanner.ErrorBeep();
-                    MessageBox.Show(m_cisChyba.GetErrText(Result));
-                    txtPaleta.Focus();
-                }
                 
+                }
+            }
+            catch (Exception es)
+            {
+                MessageBox.Show(es.Message);
+                MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
             }
 
         }

@@ -424,6 +424,7 @@ namespace ObdeDor
             vyberzbozi.szInfo = "";
 
             DialogResult result = vyberzbozi.ShowDialog();
+            vyberzbozi.Dispose();
 
             RegisterEventScanner();
             // The child closing with either OK or Cancel ends this form with OK, so the caller

@@ -336,6 +336,7 @@ namespace ObdeDor
             frmPrijemEANKus.szInfo = "";
 
             DialogResult result1 = frmPrijemEANKus.ShowDialog();
+            frmPrijemEANKus.Dispose();
             // Re-attached after the dialog returns, whatever its result, so this form reacts to
             // scans again if it stays open.
             RegisterEventScanner();

@@ -74,6 +74,21 @@ namespace ObdeDor.Tests
 			return Krok(f => Prvek(f, szPole).Text = szText);
 		}
 
+		/// <summary>
+		/// Keys typed into a box, each as the WM_CHAR message that a key sends it ('\b' Backspace,
+		/// '\r' Enter): the box's key handlers run, and the box keeps a key they leave unhandled.
+		/// </summary>
+		public Beh Napis(string szPole, string szZnaky)
+		{
+			return Krok(f =>
+			{
+				Control pole = Prvek(f, szPole);
+				MethodInfo wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
+				foreach (char cZnak in szZnaky)
+					wndProc.Invoke(pole, new object[] { Message.Create(pole.Handle, 0x102, (IntPtr)cZnak, IntPtr.Zero) });
+			});
+		}
+
 		public Beh Over(string szPole, string szText)
 		{
 			return Krok(f => Assert.Equal(szText, Prvek(f, szPole).Text));

@@ -26,8 +26,8 @@ namespace ObdeDor.Tests
 					.Over("txtCislo", "Z-101").Over("txtNazev", "Šrouby M6").Over("txtPocetBaleni", "10")
 					.Sken(EAN1)
 					.Klik("butUkoncit").Zprava()
-					.Sken("PAL12").Sken(EAN2)
-					.Klavesa('1').Pis("txtPocet", "7").Klik("butOK")
+					.Sken("PAL12").Napis("txtZbozi", EAN2 + "\r").Over("txtNazev", "Matice M6")
+					.Klavesa('1').Napis("txtPocet", "8\b7.").Klik("butOK")
 					.Klik("butStorno")
 					.Klik("butUkoncit");
 
@@ -38,6 +38,27 @@ namespace ObdeDor.Tests
 				Assert.Equal(10, uloha.Pocty["PAL11|" + EAN1]);
 				Assert.Equal(7, uloha.Pocty["PAL12|" + EAN2]);
 				Assert.Equal("ukončena", uloha.Stav);
+			}
+		}
+
+		[Theory]
+		[InlineData("FrmReadPrijemka")]
+		[InlineData("FrmReadPrijemka_Big")]
+		public void Prijem_bez_signalu_hlasi_chybu_spojeni_a_ctecka_dal_slouzi(string szObrazovka)
+		{
+			using (SkladServer server = new SkladServer())
+			{
+				Beh beh = new Beh()
+					.Sken("P1001").Sken("PAL11").Sken(EAN1)
+					.Krok(f => server.Dispose())
+					.Klavesa('1').Pis("txtPocet", "7").Klik("butOK").Zprava().Zprava()
+					.Sken(EAN1).Zprava().Zprava()
+					.Klavesa('2').Zprava().Zprava()
+					.Klavesa('3').Zprava().Zprava();
+
+				beh.Spust(server, szObrazovka);
+
+				Assert.Equal(Enumerable.Repeat("Není signál. Nelze zpracovat požadavek.", 4), beh.Zpravy.Where((szZprava, i) => i % 2 == 1));
 			}
 		}
 
