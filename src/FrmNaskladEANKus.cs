@@ -563,6 +563,8 @@ namespace ObdeDor
 									}
 									else
 									{
+										m_bNovaPaleta = false;
+										cbBaleni.Enabled = false;
                                         eanKusWS.WebServicesEAN.BHT_Naskl_EAN(nIDUser, nIDBht, nIDTask, txtNaPaletu.Text, 2, txtZbozi.Text, txtNaPaletu.Text, "", idCisBalCem,
                                             ref szChybaZprava, ref szPozice, ref nTypPozice, ref szInfo, ref idCisBalC, ref l_Err);
 										lblInfoKos.Text = szChybaZprava;
@@ -578,8 +580,6 @@ namespace ObdeDor
 											m_bNovaPaleta = false;
 										}
 									}
-									m_bNovaPaleta = false;
-									cbBaleni.Enabled = false;
 								}
 							}
 						}
@@ -830,15 +830,23 @@ namespace ObdeDor
             string szInfo = null;
             int _lIDCisBaleni = 0;
 
-			eanKusWS.WebServicesEAN.BHT_Naskl_EAN(nIDUser, nIDBht, nIDTask, txtPaleta.Text, 7, "","", "",0,
-                ref szChybaZprava, ref szPozice, ref nTypPozice, ref szInfo, ref _lIDCisBaleni, ref l_Err);
-            if (l_Err != 0)	
+			try
 			{
-				MessageBox.Show(m_cisChyba.GetErrText(l_Err));
-				return;
+				eanKusWS.WebServicesEAN.BHT_Naskl_EAN(nIDUser, nIDBht, nIDTask, txtPaleta.Text, 7, "","", "",0,
+	                ref szChybaZprava, ref szPozice, ref nTypPozice, ref szInfo, ref _lIDCisBaleni, ref l_Err);
+	            if (l_Err != 0)	
+				{
+					MessageBox.Show(m_cisChyba.GetErrText(l_Err));
+					return;
+				}
+				else
+					ClearForm();
 			}
-			else
-				ClearForm();
+			catch (Exception exc)
+			{
+				MessageBox.Show(exc.Message);
+				MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
+			}
 		}
 
 
@@ -852,15 +860,23 @@ namespace ObdeDor
             string szInfo = null;
             int _lIDCisBaleni = 0; 
             
-            eanKusWS.WebServicesEAN.BHT_Naskl_EAN(nIDUser, nIDBht, nIDTask, txtPaleta.Text, 4,txtZbozi.Text, "", "", 0,
-                ref szChybaZprava, ref szPozice, ref nTypPozice, ref szInfo, ref _lIDCisBaleni, ref l_Err);
-            lblInfoKos.Text = szChybaZprava;
-			if(l_Err !=0)
+			try
 			{
-				MessageBox.Show(m_cisChyba.GetErrText(l_Err));
-				return;
+	            eanKusWS.WebServicesEAN.BHT_Naskl_EAN(nIDUser, nIDBht, nIDTask, txtPaleta.Text, 4,txtZbozi.Text, "", "", 0,
+	                ref szChybaZprava, ref szPozice, ref nTypPozice, ref szInfo, ref _lIDCisBaleni, ref l_Err);
+	            lblInfoKos.Text = szChybaZprava;
+				if(l_Err !=0)
+				{
+					MessageBox.Show(m_cisChyba.GetErrText(l_Err));
+					return;
+				}
+				Close();
 			}
-			Close();
+			catch (Exception exc)
+			{
+				MessageBox.Show(exc.Message);
+				MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
+			}
 		}
 
 		public static bool JeCislo(string szRetezec) 

@@ -713,6 +713,11 @@ namespace ObdeDor
                             }
                             else
                             {
+                                // The new-pallet flag and the packaging combo are reset once the
+                                // pallet is registered. After a failure, a rescan of the target
+                                // pallet registers it again.
+                                this.m_bNovaPaleta = false;
+                                this.cbBaleni.Enabled = false;
                                 this.eanKusWS.WebServicesEAN.BHT_Naskl_EAN(this.nIDUser, this.nIDBht, this.nIDTask,
                                     this.txtNaPaletu.Text, 2, this.txtZbozi.Text, this.txtNaPaletu.Text, "", 0, ref szMessage,
                                     ref szPozice, ref nTyp, ref szIDZbozi, ref nIDZbozi, ref nIDPozice);
@@ -732,11 +737,6 @@ namespace ObdeDor
                                     this.m_bNovaPaleta = false;
                                 }
                             }
-                            // The new-pallet flag and the packaging combo are reset after either
-                            // outcome. After a failure, a rescan of the target pallet therefore
-                            // goes through the existing-pallet flow.
-                            this.m_bNovaPaleta = false;
-                            this.cbBaleni.Enabled = false;
                         }
                     }
                 }
@@ -872,18 +872,26 @@ namespace ObdeDor
 			string szIDZbozi = null;
 			int nIDZbozi = 0;
 
-			eanKusWS.WebServicesEAN.BHT_Naskl_EAN(this.nIDUser, this.nIDBht, this.nIDTask, 
-				this.txtPaleta.Text, 7, "", "", "", 0, ref szMessage, ref szPozice, ref nTyp, ref szIDZbozi, ref nIDZbozi, ref nIDPozice );
-			if( nIDPozice != 0 )
+			try
 			{
-				MessageBox.Show(this.cisChyba.GetErrText(nIDPozice));
+				eanKusWS.WebServicesEAN.BHT_Naskl_EAN(this.nIDUser, this.nIDBht, this.nIDTask, 
+					this.txtPaleta.Text, 7, "", "", "", 0, ref szMessage, ref szPozice, ref nTyp, ref szIDZbozi, ref nIDZbozi, ref nIDPozice );
+				if( nIDPozice != 0 )
+				{
+					MessageBox.Show(this.cisChyba.GetErrText(nIDPozice));
+				}
+				else ClearForm();
 			}
-			else ClearForm();
+			catch (Exception err)
+			{
+				MessageBox.Show(err.Message);
+				MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
+			}
 		}
 
 		/// <summary>
 		/// This interrupts the task for the current pallet and goods. The form closes even when the
-		/// service reports an error, after that error is shown.
+		/// service reports an error or cannot be reached, after that is shown.
 		/// </summary>
 		private void butPrerusit_Click(object sender, System.EventArgs e)
 		{
@@ -894,15 +902,23 @@ namespace ObdeDor
             string szIDZbozi = null;
             int nIDZbozi = 0;
 
-            eanKusWS.WebServicesEAN.BHT_Naskl_EAN(this.nIDUser, this.nIDBht, this.nIDTask,
-                this.txtPaleta.Text, 4, txtZbozi.Text, "", "", 0, ref szMessage, ref szPozice, 
-                ref nTyp, ref szIDZbozi, ref nIDZbozi, ref nIDPozice);
-
-            this.lblInfoKos.Text = szMessage;
-
-			if(nIDPozice != 0)
+			try
 			{
-				MessageBox.Show(this.cisChyba.GetErrText(nIDPozice));
+	            eanKusWS.WebServicesEAN.BHT_Naskl_EAN(this.nIDUser, this.nIDBht, this.nIDTask,
+	                this.txtPaleta.Text, 4, txtZbozi.Text, "", "", 0, ref szMessage, ref szPozice, 
+	                ref nTyp, ref szIDZbozi, ref nIDZbozi, ref nIDPozice);
+
+	            this.lblInfoKos.Text = szMessage;
+
+				if(nIDPozice != 0)
+				{
+					MessageBox.Show(this.cisChyba.GetErrText(nIDPozice));
+				}
+			}
+			catch (Exception err)
+			{
+				MessageBox.Show(err.Message);
+				MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
 			}
 
 			this.Close();

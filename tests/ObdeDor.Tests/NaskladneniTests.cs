@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows.Forms;
 
 using DevTerminal.Library;
@@ -19,14 +20,34 @@ namespace ObdeDor.Tests
 				Beh beh = new Beh()
 					.Sken("N100").Over("txtPozice", "A-01-01").Sken("A-01-01")
 					.Sken("N200").Over("cbBaleni", "Karton").Sken("8590000000017").Over("txtPozice", "B-02-01").Sken("B-02-01")
-					.Klik("btnNovaPaleta").Zprava().Sken("NP01")
+					.Klik("btnNovaPaleta").Zprava().Sken("CP01").Zprava().Sken("NP01")
 					.Klik("butPrerusit");
 
 				Assert.Equal(DialogResult.Cancel, beh.Spust(server, szObrazovka));
 
-				Assert.Equal(new[] { "Naskenujte novou paletu." }, beh.Zpravy);
+				Assert.Equal(new[] { "Naskenujte novou paletu.", m_cisChyba.GetErrText(6) }, beh.Zpravy);
 				Assert.Equal(new[] { "paleta N100 na pozici A-01-01", "zboží 8590000000017 z palety N200 na paletu NP01" }, server.Sklad.Zaknihovano);
 				Assert.Contains("NP01", server.Sklad.CilovePalety);
+			}
+		}
+
+		[Theory]
+		[InlineData("FrmNaskladEANKus", true)]
+		[InlineData("FrmNaskladEANKus_Big", false)]
+		public void Naskladneni_bez_signalu_hlasi_chybu_spojeni(string szObrazovka, bool bZustaneOtevrena)
+		{
+			using (SkladServer server = new SkladServer())
+			{
+				Beh beh = new Beh()
+					.Sken("N100")
+					.Krok(f => server.Dispose())
+					.Klik("butStorno").Zprava().Zprava().Over("txtPaleta", "N100")
+					.Klik("butPrerusit").Zprava().Zprava();
+
+				beh.Spust(server, szObrazovka);
+
+				Assert.Equal(Enumerable.Repeat("Není signál. Nelze zpracovat požadavek.", 2), beh.Zpravy.Where((szZprava, i) => i % 2 == 1));
+				Assert.Equal(bZustaneOtevrena, beh.ZustalaOtevrena);
 			}
 		}
 
