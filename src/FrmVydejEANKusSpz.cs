@@ -286,7 +286,7 @@ namespace ObdeDor
                     else if (txtInput == txtNazev)
                     {
                         e.Handled = true;
-                        txtNazev.Focus();
+                        txtPocet.Focus();
                     }
                     else if (txtInput == txtPocet)
                     {
@@ -595,7 +595,7 @@ namespace ObdeDor
             txtPocet.Text = "";
             txtJednotka.Text = "";
             txtPaleta.Text = "";
-            txtCislo.Focus();
+            txtPaleta.Focus();
         }
 
 		private void butPrerusit_Click(object sender, System.EventArgs e)
@@ -626,6 +626,7 @@ namespace ObdeDor
 
 		private void butStorno_Click(object sender, System.EventArgs e)
 		{
+            m_szPaleta = "";
             ClearForm();
 		}
 
@@ -665,9 +666,8 @@ namespace ObdeDor
                 }
                 else
                 {
-                    // A plain success closes the dialog with Cancel, the same result as an
-                    // interrupt. Only the confirmed path returns OK.
-                    this.DialogResult = DialogResult.Cancel;
+                    // A plain success closes the dialog with OK, as the confirmed path does.
+                    this.DialogResult = DialogResult.OK;
                 }
 
                  butUlozit.Focus();

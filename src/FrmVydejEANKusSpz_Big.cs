@@ -285,7 +285,7 @@ namespace ObdeDor
 					else if(txtboxSender == txtNazev)
 					{
 						e.Handled=true;
-						this.txtNazev.Focus();
+						this.txtPocet.Focus();
 					}
 					else if(txtboxSender == txtPocet)
 					{
@@ -594,7 +594,7 @@ namespace ObdeDor
             this.txtPocet.Text = "";
             this.txtJednotka.Text = "";
             this.txtPaleta.Text = "";
-            this.txtCislo.Focus();
+            this.txtPaleta.Focus();
         }
 
 		private void butPrerusit_Click(object sender, System.EventArgs e)
@@ -633,8 +633,9 @@ namespace ObdeDor
 
 		private void butStorno_Click(object sender, System.EventArgs e)
 		{
-            // Storno only clears the item fields on this screen. The plate stays, and the
-            // remembered pallet code is kept.
+            // Storno clears the item fields on this screen and drops the remembered pallet code.
+            // The plate stays.
+            m_szPaleta = "";
             ClearForm();
 		}
 
@@ -678,8 +679,8 @@ namespace ObdeDor
                 }
                 else
                 {
-                    // Plain success closes the form as Cancel, not OK.
-                    this.DialogResult = DialogResult.Cancel;
+                    // Plain success closes the form with OK.
+                    this.DialogResult = DialogResult.OK;
                 }
                 butUlozit.Focus();
 			}

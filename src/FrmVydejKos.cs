@@ -207,7 +207,7 @@ public class FrmVydejKos : System.Windows.Forms.Form
         if (txt == txtNazev)
           {
           e.Handled = true;
-          txtNazev.Focus();
+          txtPocet.Focus();
           } else
         if (txt == txtPocet)
           {
@@ -403,6 +403,8 @@ public class FrmVydejKos : System.Windows.Forms.Form
         // box.
         if (inf != 0)
           {
+          // The item code stays the one checked last, which a confirming scan books.
+          m_szCarKod = m_szEANZbozi;
           MessageBox.Show(cisChyba.GetErrText(inf));
           txtCislo.Focus();
           return;
@@ -651,9 +653,9 @@ public class FrmVydejKos : System.Windows.Forms.Form
           }
           else
           {
-            // A plain successful save closes the dialog with Cancel; a non-zero result keeps the
+            // A plain successful save closes the dialog with OK; a non-zero result keeps the
             // dialog open.
-            DialogResult = DialogResult.Cancel;
+            DialogResult = DialogResult.OK;
           }
       this.butUlozit.Focus();
       }

@@ -394,6 +394,7 @@ public class FrmVydejKosKont : System.Windows.Forms.Form
     dlg.nIDTask = nIDTaskOut;
     dlg.szInfo = "";
     dlg.ShowDialog();
+    dlg.Dispose();
     RegisterEventScanner();
     }
 
@@ -411,6 +412,7 @@ public class FrmVydejKosKont : System.Windows.Forms.Form
     dlg.nIDTask = nIDTaskOut;
     dlg.szInfo = "";
     dlg.ShowDialog();
+    dlg.Dispose();
     RegisterEventScanner();
     }
 

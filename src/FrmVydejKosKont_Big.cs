@@ -349,6 +349,7 @@ namespace ObdeDor
             f.nIDTask = nIDTaskOut;
             f.szInfo = "";
             f.ShowDialog();
+            f.Dispose();
             RegisterEventScanner();
         }
         /// <summary>
@@ -368,6 +369,7 @@ namespace ObdeDor
             f.nIDTask = nIDTaskOut;
             f.szInfo = "";
             f.ShowDialog();
+            f.Dispose();
             RegisterEventScanner();
         }
 

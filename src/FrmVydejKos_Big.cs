@@ -234,7 +234,7 @@ namespace ObdeDor
 						else if (txTest == this.txtNazev)
 						{
 							e.Handled = true;
-							this.txtNazev.Focus();
+							this.txtPocet.Focus();
 						}
 						else if (txTest == this.txtPocet)
 						{
@@ -418,6 +418,8 @@ namespace ObdeDor
 					nRetVal = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EAN(nIDUser, nIDBht, nIDTask, m_szCarKod, 0, 1, 0, ref szList, ref szNazev, ref szNazevList, ref szJednotka, ref szZkratkaJednotky, ref nIDDokl);
 					if (nRetVal != 0)
 					{
+						// The item code stays the one checked last, which a confirming scan books.
+						m_szCarKod = m_szEANZbozi;
 						System.Windows.Forms.MessageBox.Show(cisChyba.GetErrText(nRetVal));
                         txtCislo.Focus();
 					}
@@ -585,8 +587,8 @@ namespace ObdeDor
 			}
 			else if ( nRetVal == 0 )
 			{
-				// An immediate 0 closes the form with Cancel, not OK.
-				this.DialogResult = DialogResult.Cancel;
+				// An immediate 0 closes the form with OK.
+				this.DialogResult = DialogResult.OK;
 			}
 			else
 			{

@@ -358,6 +358,7 @@ namespace ObdeDor
             f.nIDTask = nIDTaskOut;
             f.szInfo = "";
             f.ShowDialog();
+            f.Dispose();
             RegisterEventScanner();
         }
 
@@ -379,6 +380,7 @@ namespace ObdeDor
             f.nIDTask = nIDTaskOut;
             f.szInfo = "";
             DialogResult nRes = f.ShowDialog();
+            f.Dispose();
             RegisterEventScanner();
             // Both OK and Cancel from the child set this form's DialogResult to OK, which closes
             // this modal form as well.
@@ -401,6 +403,7 @@ namespace ObdeDor
             f.nIDTask = nIDTaskOut;
             f.szInfo = "";
             DialogResult nRes = f.ShowDialog();
+            f.Dispose();
             RegisterEventScanner();
             if (nRes == DialogResult.OK || nRes == DialogResult.Cancel)
             {

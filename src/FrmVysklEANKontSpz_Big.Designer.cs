@@ -359,6 +359,7 @@ namespace ObdeDor
             frm.nIDTask = nIDTaskOut;
             frm.szInfo = "";
             frm.ShowDialog();
+            frm.Dispose();
 
             this.RegisterEventScanner();
         }
@@ -378,6 +379,7 @@ namespace ObdeDor
             frm.nIDTask = nIDTaskOut;
             frm.szInfo = "";
             DialogResult result = frm.ShowDialog();
+            frm.Dispose();
 
             this.RegisterEventScanner();
 
@@ -403,6 +405,7 @@ namespace ObdeDor
             frm.nIDTask = nIDTaskOut;
             frm.szInfo = "";
             DialogResult result = frm.ShowDialog();
+            frm.Dispose();
 
             this.RegisterEventScanner();
 

@@ -392,7 +392,7 @@ namespace ObdeDor
                         txtPocet.Text = nPocet.ToString();
                         txtJednotka.Text = szJednotka;
 
-                        txtPozice.Focus();
+                        txtBox.Focus();
                     }
                 }
             }

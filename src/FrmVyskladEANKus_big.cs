@@ -822,9 +822,8 @@ namespace ObdeDor
             txtNazev.Text = szNazev;
             txtPocet.Text = nPocet.ToString();
             txtJednotka.Text = szJednotka;
-            // Focus goes to txtPozice rather than txtBox. Until focus is moved back to txtBox,
-            // scans are not checked against the pallet.
-            txtPozice.Focus();
+            // Focus goes to txtBox, so the next scan is checked against the pallet.
+            txtBox.Focus();
           }
           else
           {

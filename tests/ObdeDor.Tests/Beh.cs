@@ -62,6 +62,18 @@ namespace ObdeDor.Tests
 		}
 
 		/// <summary>
+		/// Presses a button that closes the screen, and checks the result the screen closes with.
+		/// </summary>
+		public Beh Klik(string szTlacitko, DialogResult vysledek)
+		{
+			return Krok(f =>
+			{
+				((Button)Prvek(f, szTlacitko)).PerformClick();
+				Assert.Equal(vysledek, f.DialogResult);
+			});
+		}
+
+		/// <summary>
 		/// A digit key of the screen (SetKey), also for the buttons it hides.
 		/// </summary>
 		public Beh Klavesa(char cKlavesa)

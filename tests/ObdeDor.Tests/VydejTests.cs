@@ -21,15 +21,17 @@ namespace ObdeDor.Tests
 				Beh beh = new Beh()
 					.Sken("V2001").Sken("8590000000017")
 					.Over("txtCislo", "Z-101").Over("txtNazev", "Šrouby M6").Over("txtJednotka", "bal")
+					.Krok(f => f.Controls.Find("txtCislo", true)[0].Focus()).Sken("8590000009999").Zprava()
+					.Krok(f => f.Controls.Find("txtPocet", true)[0].Focus())
 					.Pis("txtPocet", "2").Sken("8590000000017").Zprava(DialogResult.Yes)
 					.Klik("butUlozit").Zprava(DialogResult.No).Klik("butStorno")
 					.Sken("8590000000024").Pis("txtPocet", "2").Sken("8590000000024")
-					.Klik("butUlozit");
+					.Klik("butUlozit", DialogResult.OK);
 
 				beh.Spust(server, szObrazovka);
 
 				Uloha uloha = server.Sklad.Ulohy.Values.Single();
-				Assert.Equal(new[] { m_cisChyba.GetErrText(10), m_cisChyba.GetErrText(45) }, beh.Zpravy);
+				Assert.Equal(new[] { m_cisChyba.GetErrText(4), m_cisChyba.GetErrText(10), m_cisChyba.GetErrText(45) }, beh.Zpravy);
 				Assert.Equal(2, uloha.Pocty["8590000000017"]);
 				Assert.Equal(2, uloha.Pocty["8590000000024"]);
 				Assert.Equal("uložena", uloha.Stav);
@@ -47,8 +49,9 @@ namespace ObdeDor.Tests
 				Beh beh = new Beh()
 					.Sken("VS4001").Sken("1AB2345").Sken("PAL41")
 					.Over("txtCislo", "Z-101").Over("txtNazev", "Šrouby M6").Over("txtPaleta", "PAL41").Over("txtPocet", "12")
+					.Klik("butStorno").Over("txtPaleta", "").Sken("PAL41").Over("txtPocet", "12")
 					.Sken("PAL41").Sken("PAL42").Sken("PAL42")
-					.Klik("butUlozit");
+					.Klik("butUlozit", DialogResult.OK);
 
 				Assert.Equal(DialogResult.OK, beh.Spust(server, szObrazovka));
 
