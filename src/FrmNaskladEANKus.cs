@@ -751,8 +751,7 @@ namespace ObdeDor
 				eanKusWS.InitializeWebService();
 				
 				m_ValidVersion = new ValidVersion(terminalWS);
-				Assembly a = System.Reflection.Assembly.GetExecutingAssembly();
-				int res = m_ValidVersion.CheckVersion(a);
+				int res = m_ValidVersion.CheckVersion(System.Reflection.Assembly.GetExecutingAssembly());
 				if(res != (int)ValidVersion.ValidVersions.access_ok && res !=(int)ValidVersion.ValidVersions.access_needlyupdate)
 				{
 					this.DialogResult = DialogResult.Cancel;

@@ -754,7 +754,7 @@ namespace ObdeDor
         }
 
         /// <summary>
-        /// This runs the version check before the form is used. Only results 0 and 3 let the form
+        /// This runs the version check before the form is used. Only results EQUAL and GREAT let the form
         /// open; any other result closes it with Cancel. A connection failure during setup also
         /// closes the form.
         /// </summary>
@@ -775,9 +775,8 @@ namespace ObdeDor
 				eanKusWS.InitializeWebService();
 
 				m_ValidVersion = new ValidVersion(terminalWS);
-				Assembly Ass = Assembly.GetExecutingAssembly ();
-				int nRet = m_ValidVersion.CheckVersion(Ass);
-				if(!((nRet == 0)||(nRet == 3)))
+				int nRet = m_ValidVersion.CheckVersion(Assembly.GetExecutingAssembly());
+				if(!((nRet == (int)ValidVersion.CHECK.EQUAL)||(nRet == (int)ValidVersion.CHECK.GREAT)))
 				{
 					this.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 					this.Close();

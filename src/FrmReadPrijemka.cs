@@ -262,8 +262,7 @@ namespace ObdeDor
 
                 m_ValidVersion = new DevTerminal.Library.ValidVersion(terminalWS);
 
-				Assembly myAssembly = Assembly.GetExecutingAssembly(); 
-				int nValid = m_ValidVersion.CheckVersion(myAssembly);
+				int nValid = m_ValidVersion.CheckVersion(Assembly.GetExecutingAssembly());
 				// Only an assembly version reported as EQUAL or GREAT may continue. Any other
 				// result closes the form with Cancel before the scanner is enabled.
 				if ( nValid != (int)ValidVersion.CHECK.EQUAL && nValid != (int)ValidVersion.CHECK.GREAT  )

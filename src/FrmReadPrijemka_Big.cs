@@ -182,11 +182,10 @@ namespace ObdeDor
                 eanKusWS.InitializeWebService();
 
                 m_ValidVersion = new ValidVersion(terminalWS);
-                System.Reflection.Assembly assembly = System.Reflection.Assembly.GetExecutingAssembly();
-                int nCheckVersionResult = m_ValidVersion.CheckVersion(assembly);
-                // CheckVersion results 0 and 3 both let the form continue; any other result
+                int nCheckVersionResult = m_ValidVersion.CheckVersion(System.Reflection.Assembly.GetExecutingAssembly());
+                // CheckVersion results EQUAL and GREAT both let the form continue; any other result
                 // cancels and closes it before the scanner is enabled, so no scan is ever handled.
-                if (!(nCheckVersionResult == 0 || nCheckVersionResult == 3))
+                if (!(nCheckVersionResult == (int)ValidVersion.CHECK.EQUAL || nCheckVersionResult == (int)ValidVersion.CHECK.GREAT))
                 {
                     this.DialogResult = DialogResult.Cancel;
                     this.Close();

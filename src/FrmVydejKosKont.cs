@@ -235,10 +235,9 @@ public class FrmVydejKosKont : System.Windows.Forms.Form
       eanKusWS.InitializeWebService();
 
       m_ValidVersion = new ValidVersion(terminalWS);
-      Assembly asmb = Assembly.GetExecutingAssembly();
-      // Results 0 and 3 let the form open; any other version-check result closes it with Cancel.
-      int retval = m_ValidVersion.CheckVersion(asmb);
-      if (retval != 0 && retval != 3)
+      // Results EQUAL and GREAT let the form open; any other version-check result closes it with Cancel.
+      int retval = m_ValidVersion.CheckVersion(Assembly.GetExecutingAssembly());
+      if (retval != (int)ValidVersion.CHECK.EQUAL && retval != (int)ValidVersion.CHECK.GREAT)
         {
         DialogResult = DialogResult.Cancel;
         Close();

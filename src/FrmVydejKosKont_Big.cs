@@ -225,10 +225,9 @@ namespace ObdeDor
                 eanKusWS.InitializeWebService();
 
                 m_ValidVersion = new ValidVersion(terminalWS);
-                Assembly assembly = Assembly.GetExecutingAssembly();
-                int nValidVer = m_ValidVersion.CheckVersion(assembly);
-                // Only version results 0 and 3 allow the form to open; any other value cancels it.
-                if (!(nValidVer == 0 || nValidVer == 3))
+                int nValidVer = m_ValidVersion.CheckVersion(Assembly.GetExecutingAssembly());
+                // Only version results EQUAL and GREAT allow the form to open; any other value cancels it.
+                if (!(nValidVer == (int)ValidVersion.CHECK.EQUAL || nValidVer == (int)ValidVersion.CHECK.GREAT))
                 {
                     this.DialogResult = DialogResult.Cancel;
                     this.Close();

@@ -228,11 +228,10 @@ namespace ObdeDor
                 eanKusWS.InitializeWebService();
 
                 m_ValidVersion = new ValidVersion(terminalWS);
-                Assembly assembly = Assembly.GetExecutingAssembly();
-                int nValidVer = m_ValidVersion.CheckVersion(assembly);
-                // Only CheckVersion results 0 and 3 let the screen open; every other value cancels
+                int nValidVer = m_ValidVersion.CheckVersion(Assembly.GetExecutingAssembly());
+                // Only CheckVersion results EQUAL and GREAT let the screen open; every other value cancels
                 // the dialog before the scanner is enabled.
-                if (!(nValidVer == 0 || nValidVer == 3))
+                if (!(nValidVer == (int)ValidVersion.CHECK.EQUAL || nValidVer == (int)ValidVersion.CHECK.GREAT))
                 {
                     this.DialogResult = DialogResult.Cancel;
                     this.Close();

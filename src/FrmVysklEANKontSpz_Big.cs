@@ -229,9 +229,8 @@ namespace ObdeDor
                 this.eanKusWS.InitializeWebService();
 
                 m_ValidVersion = new DevTerminal.Library.ValidVersion(terminalWS); 
-                System.Reflection.Assembly asm = System.Reflection.Assembly.GetExecutingAssembly();
-                int result = m_ValidVersion.CheckVersion(asm);
-                if (result != 0 && result != 3)
+                int result = m_ValidVersion.CheckVersion(System.Reflection.Assembly.GetExecutingAssembly());
+                if (result != (int)DevTerminal.Library.ValidVersion.CHECK.EQUAL && result != (int)DevTerminal.Library.ValidVersion.CHECK.GREAT)
                 {
                     this.DialogResult = System.Windows.Forms.DialogResult.Cancel;
                     this.Close();
