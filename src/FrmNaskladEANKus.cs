@@ -19,7 +19,7 @@ namespace ObdeDor
 	{
 		#region Atributy
 
-		System.Globalization.CultureInfo p;
+		System.Globalization.CultureInfo m_cultureInfo;
 
 		private string m_szHeslo;
 		private string m_szUser;
@@ -241,7 +241,7 @@ namespace ObdeDor
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.SizableToolWindow;
             this.Name = "FrmNaskladEANKus";
             this.Text = "Naskladnění";
-            this.Load += new System.EventHandler(this.FrmNaskladKos_Load);
+            this.Load += new System.EventHandler(this.FrmNaskladEANKus_Load);
             this.Closed += new System.EventHandler(this.FrmNaskladEANKus_Closed);
             this.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.frm_KeyPress);
             this.ResumeLayout(false);
@@ -726,15 +726,15 @@ namespace ObdeDor
 		{
 			get
 			{
-				return p;
+				return m_cultureInfo;
 			}
 			set
 			{
-				p = value;
+				m_cultureInfo = value;
 			}
 		}	
 
-		private void FrmNaskladKos_Load(object sender, System.EventArgs e)
+		private void FrmNaskladEANKus_Load(object sender, System.EventArgs e)
 		{
 			try
 			{

@@ -50,7 +50,7 @@ namespace ObdeDor
         private IScanner _scanner;
 
         private DataSet _dsBaleni = null;
-        private CultureInfo k;
+        private CultureInfo m_cultureInfo;
 
         /// <summary>
         /// The scanner is created and its Done event is hooked before the controls exist. Scans are
@@ -128,8 +128,8 @@ namespace ObdeDor
 
         public CultureInfo CultureInfo
         {
-            get { return k; }
-            set { k = value; }
+            get { return m_cultureInfo; }
+            set { m_cultureInfo = value; }
         }
         #endregion
 
@@ -321,7 +321,7 @@ namespace ObdeDor
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.SizableToolWindow;
             this.Name = "FrmNaskladEANKus_Big";
             this.Text = "Naskladnění";
-            this.Load += new System.EventHandler(this.FrmNaskladKos_Load);
+            this.Load += new System.EventHandler(this.FrmNaskladEANKus_Load);
             this.Closed += new System.EventHandler(this.FrmNaskladEANKus_Big_Closed);
             this.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.frm_KeyPress);
             this.ResumeLayout(false);
@@ -758,7 +758,7 @@ namespace ObdeDor
         /// open; any other result closes it with Cancel. A connection failure during setup also
         /// closes the form.
         /// </summary>
-        private void FrmNaskladKos_Load(object sender, System.EventArgs e)
+        private void FrmNaskladEANKus_Load(object sender, System.EventArgs e)
 		{
 			try
 			{

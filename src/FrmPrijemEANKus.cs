@@ -296,7 +296,7 @@ namespace ObdeDor
             this.MinimizeBox = false;
             this.Name = "FrmPrijemEANKus";
             this.Text = "Kontrola příjmu";
-            this.Load += new System.EventHandler(this.FrmPrijemKos_Load);
+            this.Load += new System.EventHandler(this.FrmPrijemEANKus_Load);
             this.Closed += new System.EventHandler(this.FrmPrijemEANKus_Closed);
             this.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.frm_KeyPress);
             this.ResumeLayout(false);
@@ -442,7 +442,7 @@ namespace ObdeDor
 		/// </summary>
 		/// <param name="sender"></param>
 		/// <param name="e"></param>
-		private void FrmPrijemKos_Load(object sender, System.EventArgs e)
+		private void FrmPrijemEANKus_Load(object sender, System.EventArgs e)
 		{
 			this.NastavVelikostFormulare();
 

@@ -260,7 +260,7 @@ namespace ObdeDor
             this.MinimizeBox = false;
             this.Name = "FrmPrijemEANKus_Big";
             this.Text = "Kontrola příjmu";
-            this.Load += new System.EventHandler(this.FrmPrijemKos_Load);
+            this.Load += new System.EventHandler(this.FrmPrijemEANKus_Load);
             this.Closed += new System.EventHandler(this.FrmPrijemEANKus_Big_Closed);
             this.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.frm_KeyPress);
             this.ResumeLayout(false);
@@ -513,7 +513,7 @@ namespace ObdeDor
         public CultureInfo CultureInfo { get; set; }
         #endregion
      
-        private void FrmPrijemKos_Load(object sender, System.EventArgs e)
+        private void FrmPrijemEANKus_Load(object sender, System.EventArgs e)
         {
             NastavVelikostFormulare();
             // The reader is opened only if it is not already open.

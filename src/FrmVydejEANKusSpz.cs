@@ -242,7 +242,7 @@ namespace ObdeDor
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.SizableToolWindow;
             this.Name = "FrmVydejEANKusSpz";
             this.Text = "Výdej";
-            this.Load += new System.EventHandler(this.FrmVydejKos_Load);
+            this.Load += new System.EventHandler(this.FrmVydejEANKusSpz_Load);
             this.Closed += new System.EventHandler(this.FrmVydejEANKusSpz_Closed);
             this.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.frm_KeyPress);
             this.ResumeLayout(false);
@@ -403,24 +403,24 @@ namespace ObdeDor
 			set{ lblInfoKos.Text = value; }
 		}
 
-		private CultureInfo m;
+		private CultureInfo m_cultureInfo;
 
 		public System.Globalization.CultureInfo CultureInfo
 		{
 			get
 			{
-				return m;
+				return m_cultureInfo;
 			}
 			set
 			{
-				m = value;
+				m_cultureInfo = value;
 			}
 		}
 		#endregion
 
 		#region Events
 
-        private void FrmVydejKos_Load(object sender, System.EventArgs e)
+        private void FrmVydejEANKusSpz_Load(object sender, System.EventArgs e)
 		{
             NastavVelikostFormulare();
 

@@ -248,7 +248,7 @@ namespace ObdeDor
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.SizableToolWindow;
             this.Name = "FrmVydejEANKusSpz_Big";
             this.Text = "Výdej";
-            this.Load += new System.EventHandler(this.FrmVydejKos_Load);
+            this.Load += new System.EventHandler(this.FrmVydejEANKusSpz_Load);
             this.Closed += new System.EventHandler(this.FrmVydejEANKusSpz_Closed);
             this.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.frm_KeyPress);
             this.ResumeLayout(false);
@@ -419,7 +419,7 @@ namespace ObdeDor
             get => m_cultureInfo;
             set => m_cultureInfo = value;
         }
-        private void FrmVydejKos_Load(object sender, System.EventArgs e)
+        private void FrmVydejEANKusSpz_Load(object sender, System.EventArgs e)
 		{
 			// Adjust position/size for full screen, with or without menu
 			NastavVelikostFormulare();

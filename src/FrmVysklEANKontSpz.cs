@@ -102,7 +102,7 @@ namespace ObdeDor
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.SizableToolWindow;
             this.Name = "FrmVysklEANKontSpz";
             this.Text = "Vyskladnění EAN";
-            this.Load += new System.EventHandler(this.FrmVydejKosKont_Load);
+            this.Load += new System.EventHandler(this.FrmVysklEANKontSpz_Load);
             this.Closed += new System.EventHandler(this.FrmVysklEANKontSpz_Closed);
             this.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.frm_KeyPress);
             this.ResumeLayout(false);
@@ -211,7 +211,7 @@ namespace ObdeDor
         /// Order matters: size first, then both services, then the version check. Any exception,
         /// including a failed service init, is reported as a lost signal and closes the form.
         /// </summary>
-        private void FrmVydejKosKont_Load(object sender, EventArgs e)
+        private void FrmVysklEANKontSpz_Load(object sender, EventArgs e)
         {
             try
             {

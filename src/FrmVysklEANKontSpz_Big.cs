@@ -91,7 +91,7 @@ namespace ObdeDor
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.SizableToolWindow;
             this.Name = "FrmVysklEANKontSpz_Big";
             this.Text = "Vyskladnění EAN";
-            this.Load += new System.EventHandler(this.FrmVydejKosKont_Load);
+            this.Load += new System.EventHandler(this.FrmVysklEANKontSpz_Load);
             this.Closed += new System.EventHandler(this.FrmVysklEANKontSpz_Big_Closed);
             this.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.frm_KeyPress);
             this.ResumeLayout(false);
@@ -212,7 +212,7 @@ namespace ObdeDor
         public System.Globalization.CultureInfo CultureInfo { get => m_CultureInfo; set => m_CultureInfo = value; }
 
         #region Správce ICR "Common"
-        private void FrmVydejKosKont_Load(object sender, EventArgs e)
+        private void FrmVysklEANKontSpz_Load(object sender, EventArgs e)
         {
             try
             {

@@ -41,7 +41,7 @@ namespace ObdeDor
         /// The bar is enabled only when it is not already open. The item id starts at 0 so the
         /// first fetch asks for the next item rather than a specific one.
         /// </summary>
-        private void FrmVyskladKos_Load(object sender, EventArgs e)
+        private void FrmVyskladEANKus_Load(object sender, EventArgs e)
         {
             this.NastavVelikostFormulare();
 
@@ -685,7 +685,7 @@ namespace ObdeDor
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.SizableToolWindow;
             this.Name = "FrmVyskladEANKus";
             this.Text = "Vyskladnění";
-            this.Load += new System.EventHandler(this.FrmVyskladKos_Load);
+            this.Load += new System.EventHandler(this.FrmVyskladEANKus_Load);
             this.Closed += new System.EventHandler(this.FrmVyskladEANKus_Closed);
             this.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.frm_KeyPress);
             this.ResumeLayout(false);

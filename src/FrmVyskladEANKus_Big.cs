@@ -50,7 +50,7 @@ namespace ObdeDor
     private TerminalWebService terminalWS;
     private IScanner _scanner;
     //----- Globalization
-    private System.Globalization.CultureInfo n;
+    private System.Globalization.CultureInfo m_cultureInfo;
     //--
     public FrmVyskladEANKus_Big(IScanner scanner, EANKusWebService eanKusWebService
                                 , TerminalWebService terminalWebService)
@@ -265,7 +265,7 @@ namespace ObdeDor
       this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.SizableToolWindow;
       this.Name = "FrmVyskladEANKus_Big";
       this.Text = "Vyskladnění";
-      this.Load += new System.EventHandler(this.FrmVyskladKos_Load);
+      this.Load += new System.EventHandler(this.FrmVyskladEANKus_Load);
       this.Closed += new System.EventHandler(this.FrmVyskladEANKus_Big_Closed);
       this.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.frm_KeyPress);
       this.ResumeLayout(false);
@@ -457,8 +457,8 @@ namespace ObdeDor
     //----- Globalization
     public System.Globalization.CultureInfo CultureInfo
     {
-      get { return n; }
-      set { n = value; }
+      get { return m_cultureInfo; }
+      set { m_cultureInfo = value; }
     }
     //-----
     private void ClearForm()
@@ -480,7 +480,7 @@ namespace ObdeDor
     /// The bar-code reader is enabled here and disabled again in Closed. The first item is loaded
     /// straight away, with the item id reset to 0 so the service picks one.
     /// </summary>
-    private void FrmVyskladKos_Load(object sender, System.EventArgs e)
+    private void FrmVyskladEANKus_Load(object sender, System.EventArgs e)
     {
       NastavVelikostFormulare();
       if (!_scanner.IsOpenBar()) _scanner.EnableBar();
