@@ -512,15 +512,15 @@ namespace ObdeDor
         private void SendKod(string kod)
         {
             int volaniWS;
-            string text_error;
+            string szPoznamka;
             string retSQL;
-            string retSQLStdVarchar;
-            string retSQLMjVarchar;
-            string retSQLubytek;
-            int retSQLinteger;
-            double retSQLdouble;
-            string retSQLkodMj;
-            int retSQLvarchar3;
+            string szCisloZbozi;
+            string szNazev;
+            string szText;
+            int nPocetBaleni;
+            double dCena;
+            string szJednotka;
+            int nCislo;
 
 
             DialogResult dlgRes;
@@ -528,15 +528,15 @@ namespace ObdeDor
             try
             {
                 volaniWS = 0;
-                text_error = "";
+                szPoznamka = "";
                 retSQL = "";
-                retSQLStdVarchar = "";
-                retSQLMjVarchar = "";
-                retSQLubytek = "";
-                retSQLinteger = 0;
-                retSQLdouble = 0;
-                retSQLkodMj = "";
-                retSQLvarchar3 = 0;
+                szCisloZbozi = "";
+                szNazev = "";
+                szText = "";
+                nPocetBaleni = 0;
+                dCena = 0;
+                szJednotka = "";
+                nCislo = 0;
                 //Zjisti stav objektu
                 if (m_szPaleta.Length == 0 || txtPaleta.Focused)
                 {
@@ -560,14 +560,14 @@ namespace ObdeDor
                                      2, //kod zpracování = start - paleta
                                      1, //1 KONTROLA, 2 PŘÍJEM
                                      ref retSQL,
-                                     ref retSQLStdVarchar,
-                                     ref retSQLubytek,
-                                     ref retSQLMjVarchar,
-                                     ref retSQLvarchar3,
-                                     ref text_error,
-                                     ref retSQLdouble,
-                                     ref retSQLkodMj,
-                                     ref retSQLinteger);
+                                     ref szCisloZbozi,
+                                     ref szText,
+                                     ref szNazev,
+                                     ref nCislo,
+                                     ref szPoznamka,
+                                     ref dCena,
+                                     ref szJednotka,
+                                     ref nPocetBaleni);
                     lblInfo.Text = retSQL;
                     // The item fields are emptied whether or not the pallet passed. Otherwise a
                     // stale item from the previous pallet would be confirmed against the new one.
@@ -620,14 +620,14 @@ namespace ObdeDor
                                     3, //KP_MNOZSTVI_POTVZBO,
                                     1, //KP_KONTROLA,
                                     ref retSQL,
-                                    ref retSQLStdVarchar,
-                                    ref retSQLubytek,
-                                    ref retSQLMjVarchar,
-                                    ref retSQLvarchar3,
-                                    ref text_error,
-                                    ref retSQLdouble,
-                                    ref retSQLkodMj,
-                                    ref retSQLinteger);
+                                    ref szCisloZbozi,
+                                    ref szText,
+                                    ref szNazev,
+                                    ref nCislo,
+                                    ref szPoznamka,
+                                    ref dCena,
+                                    ref szJednotka,
+                                    ref nPocetBaleni);
                                 lblInfo.Text = retSQL;
                                 // After a confirmed count, m_szPaleta is emptied and the count
                                 // field disabled. The next scan is therefore read as a new pallet,
@@ -673,14 +673,14 @@ namespace ObdeDor
                                     1, //KP_KONTROLA_EAN,
                                     1, //KONTROLA,
                                     ref retSQL,
-                                    ref retSQLStdVarchar,
-                                    ref retSQLubytek,
-                                    ref retSQLMjVarchar,
-                                    ref retSQLvarchar3,
-                                    ref text_error,
-                                    ref retSQLdouble,
-                                    ref retSQLkodMj,
-                                    ref retSQLinteger);
+                                    ref szCisloZbozi,
+                                    ref szText,
+                                    ref szNazev,
+                                    ref nCislo,
+                                    ref szPoznamka,
+                                    ref dCena,
+                                    ref szJednotka,
+                                    ref nPocetBaleni);
                                 lblInfo.Text = retSQL;
                                 if (volaniWS != 0)
                                 {
@@ -699,13 +699,10 @@ namespace ObdeDor
                                         if (dlgRes == DialogResult.Yes)
                                         {
                                             // These are the same four outputs as on success.
-                                            // retSQLStdVarchar is the item number, retSQLMjVarchar
-                                            // the name, retSQLkodMj the unit label, and
-                                            // retSQLinteger the proposed package count.
-                                            this.txtCislo.Text = retSQLStdVarchar;
-                                            this.txtNazev.Text = retSQLMjVarchar;
-                                            this.lblJednBal.Text = retSQLkodMj;
-                                            this.txtPocetBaleni.Text = retSQLinteger.ToString();
+                                            this.txtCislo.Text = szCisloZbozi;
+                                            this.txtNazev.Text = szNazev;
+                                            this.lblJednBal.Text = szJednotka;
+                                            this.txtPocetBaleni.Text = nPocetBaleni.ToString();
                                             this.txtPocetBaleni.Focus();
                                         }
                                         else
@@ -729,10 +726,10 @@ namespace ObdeDor
                                 }
                                 else
                                 {
-                                    this.txtCislo.Text = retSQLStdVarchar;
-                                    this.txtNazev.Text = retSQLMjVarchar;
-                                    this.lblJednBal.Text = retSQLkodMj;
-                                    this.txtPocetBaleni.Text = retSQLinteger.ToString();
+                                    this.txtCislo.Text = szCisloZbozi;
+                                    this.txtNazev.Text = szNazev;
+                                    this.lblJednBal.Text = szJednotka;
+                                    this.txtPocetBaleni.Text = nPocetBaleni.ToString();
                                     this.txtPocetBaleni.Focus();
                                 }
                             }

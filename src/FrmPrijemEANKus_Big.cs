@@ -559,13 +559,13 @@ namespace ObdeDor
             int Result = 0;
 
             string sInfo = "";
-            string szObsah = "";
-            string szObsahR = "";
-            string szObsahS = "";
-            int send = 0;
-            string vazba = "";
-            double mnoz = 0;
-            string jedn = "";
+            string szText = "";
+            string szCisloZbozi = "";
+            string szNazev = "";
+            int nCislo = 0;
+            string szPoznamka = "";
+            double dCena = 0;
+            string szJednotka = "";
             int nPocetBaleni = 0;  
             try
             {
@@ -581,7 +581,7 @@ namespace ObdeDor
                     txtPaleta.Text = m_szPaleta = kod;
 
                     Result = eanKusWS.WebServicesEAN.BHT_Kont_Prij_EAN(m_nIDUser, m_nIDBht, m_nIDTask, "", 0, 0, "", m_szPaleta, "", "", 0, 2, 1, ref sInfo
-                                                                       , ref szObsahR, ref szObsah, ref szObsahS, ref send, ref vazba, ref mnoz, ref jedn, ref nPocetBaleni);
+                                                                       , ref szCisloZbozi, ref szText, ref szNazev, ref nCislo, ref szPoznamka, ref dCena, ref szJednotka, ref nPocetBaleni);
                     this.lblInfo.Text = sInfo;        
 
                     txtZbozi.Text = "";
@@ -618,7 +618,7 @@ namespace ObdeDor
                             if (nPocetBaleniInt != 0)
                             {
                                 Result = eanKusWS.WebServicesEAN.BHT_Kont_Prij_EAN(m_nIDUser, m_nIDBht, m_nIDTask, txtZbozi.Text, 0, nPocetBaleniInt, "", m_szPaleta, "0", txtCislo.Text, 0, 3, 1, ref sInfo
-                                                                                   , ref szObsahR, ref szObsah, ref szObsahS, ref send, ref vazba, ref mnoz, ref jedn, ref nPocetBaleni);
+                                                                                   , ref szCisloZbozi, ref szText, ref szNazev, ref nCislo, ref szPoznamka, ref dCena, ref szJednotka, ref nPocetBaleni);
                                 this.lblInfo.Text = sInfo;
                                 if (Result == 0)
                                 {
@@ -647,7 +647,7 @@ namespace ObdeDor
                             {
                                 txtZbozi.Text = kod;
                                 Result = eanKusWS.WebServicesEAN.BHT_Kont_Prij_EAN(m_nIDUser, m_nIDBht, m_nIDTask, txtZbozi.Text, 0, 0, "", m_szPaleta, "0", "", 0, 1, 1, ref sInfo
-                                                                                   , ref szObsahR, ref szObsah, ref szObsahS, ref send, ref vazba, ref mnoz, ref jedn, ref nPocetBaleni);
+                                                                                   , ref szCisloZbozi, ref szText, ref szNazev, ref nCislo, ref szPoznamka, ref dCena, ref szJednotka, ref nPocetBaleni);
                                 this.lblInfo.Text = sInfo;
 
                                 if (Result != 0)
@@ -664,9 +664,9 @@ namespace ObdeDor
 
                                         if (diaVysledek == DialogResult.Yes)
                                         {
-                                            txtCislo.Text = szObsahR;
-                                            txtNazev.Text = szObsahS;
-                                            lblJednBal.Text = jedn;
+                                            txtCislo.Text = szCisloZbozi;
+                                            txtNazev.Text = szNazev;
+                                            lblJednBal.Text = szJednotka;
                                             txtPocetBaleni.Text = nPocetBaleni.ToString();
                                             txtPocetBaleni.Focus();
                                         }
@@ -696,9 +696,9 @@ namespace ObdeDor
                                 }
                                 else
                                 {
-                                    txtCislo.Text = szObsahR;
-                                    txtNazev.Text = szObsahS;
-                                    lblJednBal.Text = jedn;
+                                    txtCislo.Text = szCisloZbozi;
+                                    txtNazev.Text = szNazev;
+                                    lblJednBal.Text = szJednotka;
                                     txtPocetBaleni.Text = nPocetBaleni.ToString();
                                     txtPocetBaleni.Focus();
                                 }
@@ -757,22 +757,21 @@ namespace ObdeDor
                     if (formA.ShowDialog() == DialogResult.OK)
                     {
                         int Result = 0;
-                        int nPom = 0;
+                        int nPocet = 0;
 
                         string sInfo = "";
-                        string szObsahR = "";
-                        string szObsahS = "";
-                        int send = 0;
-                        string vazba = "";
-                        double mnoz = 0;
-                        string jedn = "";
+                        string szCisloZbozi = "";
+                        string szText = "";
+                        string szNazev = "";
+                        int nCislo = 0;
+                        string szPoznamka = "";
+                        double dCena = 0;
+                        string szJednotka = "";
                         int nPocetBaleni = 0;  
-                        // nPom is read from the dialog and sent as the count in the call below.
-                        nPom = formA.nPocet;
-                        // szObsahS is passed for two ref parameters, so both outputs land in one
-                        // variable.
-                        Result = eanKusWS.WebServicesEAN.BHT_Kont_Prij_EAN(m_nIDUser, m_nIDBht, m_nIDTask, txtZbozi.Text, 0, nPom, "", txtPaleta.Text, "0", txtCislo.Text
-                                                                              , 0, 8, 2, ref sInfo, ref szObsahR, ref szObsahS, ref szObsahS, ref send, ref vazba, ref mnoz, ref jedn, ref nPocetBaleni);
+                        // nPocet is read from the dialog and sent as the count in the call below.
+                        nPocet = formA.nPocet;
+                        Result = eanKusWS.WebServicesEAN.BHT_Kont_Prij_EAN(m_nIDUser, m_nIDBht, m_nIDTask, txtZbozi.Text, 0, nPocet, "", txtPaleta.Text, "0", txtCislo.Text
+                                                                              , 0, 8, 2, ref sInfo, ref szCisloZbozi, ref szText, ref szNazev, ref nCislo, ref szPoznamka, ref dCena, ref szJednotka, ref nPocetBaleni);
                         lblInfo.Text = sInfo;
                         if (Result == 0)
                             txtPaleta.Focus();
@@ -810,18 +809,18 @@ namespace ObdeDor
             int Result = 999;
 
             string sInfo = "";
-            string szObsahR = "";
-            string szObsah = "";
-            string szObsahS = "";
-            int send = 0;
-            string vazba = "";
-            double mnoz = 0;
-            string jedn = "";
+            string szCisloZbozi = "";
+            string szText = "";
+            string szNazev = "";
+            int nCislo = 0;
+            string szPoznamka = "";
+            double dCena = 0;
+            string szJednotka = "";
             int nPocetBaleni = 0;  
             try
             {
                 Result = eanKusWS.WebServicesEAN.BHT_Kont_Prij_EAN(m_nIDUser, m_nIDBht, m_nIDTask, txtZbozi.Text, 0, Convert.ToInt32(txtPocetBaleni.Text.Length > 0 ? txtPocetBaleni.Text : "0"), "", txtPaleta.Text, "0", "", 0
-                                                                      , 5, 2, ref sInfo, ref szObsahR, ref szObsah, ref szObsahS, ref send, ref vazba, ref mnoz, ref jedn, ref nPocetBaleni);
+                                                                      , 5, 2, ref sInfo, ref szCisloZbozi, ref szText, ref szNazev, ref nCislo, ref szPoznamka, ref dCena, ref szJednotka, ref nPocetBaleni);
                 lblInfo.Text = sInfo;
                 // Cancel as DialogResult closes the modal form. The caller cannot tell an interrupt
                 // from a finish by this value.
@@ -849,31 +848,31 @@ namespace ObdeDor
             int Result = 999;
             
             string sInfo = "";
-            string szObsahR = "";
-            string szObsah = "";
-            string szObsahS = "";
-            int send = 0;
-            string vazba = "";
-            double mnoz = 0;
-            string jedn = "";
+            string szCisloZbozi = "";
+            string szText = "";
+            string szNazev = "";
+            int nCislo = 0;
+            string szPoznamka = "";
+            double dCena = 0;
+            string szJednotka = "";
             int nPocetBaleni = 0;  
             try
             {
                 // Three calls run in a chain. Each later call runs only if the one before it returned
                 // zero, and the form closes only after the last one.
                 Result = eanKusWS.WebServicesEAN.BHT_Kont_Prij_EAN(m_nIDUser, m_nIDBht, m_nIDTask, txtZbozi.Text, 0, Convert.ToInt32(txtPocetBaleni.Text.Length > 0 ? txtPocetBaleni.Text : "0"), "", txtPaleta.Text, "0", "", 0
-                                                                      , 3, 1, ref sInfo, ref szObsahR, ref szObsah, ref szObsahS, ref send, ref vazba, ref mnoz, ref jedn, ref nPocetBaleni);
+                                                                      , 3, 1, ref sInfo, ref szCisloZbozi, ref szText, ref szNazev, ref nCislo, ref szPoznamka, ref dCena, ref szJednotka, ref nPocetBaleni);
                 lblInfo.Text = sInfo;
                 if ( Result == 0 )
                 {
                     // No lblInfo update follows this call, so its info text shows only if a later call
                     // succeeds and writes it.
                     Result = eanKusWS.WebServicesEAN.BHT_Kont_Prij_EAN(m_nIDUser, m_nIDBht, m_nIDTask, txtZbozi.Text, 0, Convert.ToInt32(txtPocetBaleni.Text.Length > 0 ? txtPocetBaleni.Text : "0"), "", txtPaleta.Text, "0", "", 0
-                                                                           , 4, 1, ref sInfo, ref szObsahR, ref szObsah, ref szObsahS, ref send, ref vazba, ref mnoz, ref jedn, ref nPocetBaleni);
+                                                                           , 4, 1, ref sInfo, ref szCisloZbozi, ref szText, ref szNazev, ref nCislo, ref szPoznamka, ref dCena, ref szJednotka, ref nPocetBaleni);
                     if ( Result == 0 )
                     {            
                         Result = eanKusWS.WebServicesEAN.BHT_Kont_Prij_EAN(m_nIDUser, m_nIDBht, m_nIDTask, txtZbozi.Text, 0, Convert.ToInt32(txtPocetBaleni.Text.Length > 0 ? txtPocetBaleni.Text : "0"), "", txtPaleta.Text, "0", "", 0
-                                                                              , 6, 3, ref sInfo, ref szObsahR, ref szObsah, ref szObsahS, ref send, ref vazba, ref mnoz, ref jedn, ref nPocetBaleni);
+                                                                              , 6, 3, ref sInfo, ref szCisloZbozi, ref szText, ref szNazev, ref nCislo, ref szPoznamka, ref dCena, ref szJednotka, ref nPocetBaleni);
                         lblInfo.Text = sInfo;
                         if ( Result == 0 )
                         {
@@ -896,11 +895,11 @@ namespace ObdeDor
                 else
                 {
                     Result = eanKusWS.WebServicesEAN.BHT_Kont_Prij_EAN(m_nIDUser, m_nIDBht, m_nIDTask, txtZbozi.Text, 0, Convert.ToInt32(txtPocetBaleni.Text.Length > 0 ? txtPocetBaleni.Text : "0"), "", txtPaleta.Text, "0", "", 0
-                                                                           , 4, 1, ref sInfo, ref szObsahR, ref szObsah, ref szObsahS, ref send, ref vazba, ref mnoz, ref jedn, ref nPocetBaleni);
+                                                                           , 4, 1, ref sInfo, ref szCisloZbozi, ref szText, ref szNazev, ref nCislo, ref szPoznamka, ref dCena, ref szJednotka, ref nPocetBaleni);
                     if (Result == 0)
                     {
                         Result = eanKusWS.WebServicesEAN.BHT_Kont_Prij_EAN(m_nIDUser, m_nIDBht, m_nIDTask, txtZbozi.Text, 0, Convert.ToInt32(txtPocetBaleni.Text.Length > 0 ? txtPocetBaleni.Text : "0"), "", txtPaleta.Text, "0", "", 0
-                                                                              , 6, 3, ref sInfo, ref szObsahR, ref szObsah, ref szObsahS, ref send, ref vazba, ref mnoz, ref jedn, ref nPocetBaleni);
+                                                                              , 6, 3, ref sInfo, ref szCisloZbozi, ref szText, ref szNazev, ref nCislo, ref szPoznamka, ref dCena, ref szJednotka, ref nPocetBaleni);
                         if (Result == 0)
                         {
                            DialogResult = DialogResult.Cancel;
@@ -937,23 +936,23 @@ namespace ObdeDor
                 int Result = 999;
 
                 string sInfo = "";
-                string szObsahR = "";
-                string szObsah = "";
-                string szObsahS = "";
-                int send = 0;
-                string vazba = "";
-                double mnoz = 0;
-                string jedn = "";
+                string szCisloZbozi = "";
+                string szText = "";
+                string szNazev = "";
+                int nCislo = 0;
+                string szPoznamka = "";
+                double dCena = 0;
+                string szJednotka = "";
                 int nPocetBaleni = 0;
                 // Same first two steps as finishing, but on success the form stays open with empty
                 // fields for the next pallet.
                 Result = eanKusWS.WebServicesEAN.BHT_Kont_Prij_EAN(m_nIDUser, m_nIDBht, m_nIDTask, txtZbozi.Text, 0, Convert.ToInt32(txtPocetBaleni.Text.Length > 0 ? txtPocetBaleni.Text : "0"), "", txtPaleta.Text, "0", "", 0
-                                                                      , 3, 1, ref sInfo, ref szObsahR, ref szObsah, ref szObsahS, ref send, ref vazba, ref mnoz, ref jedn, ref nPocetBaleni);
+                                                                      , 3, 1, ref sInfo, ref szCisloZbozi, ref szText, ref szNazev, ref nCislo, ref szPoznamka, ref dCena, ref szJednotka, ref nPocetBaleni);
                 lblInfo.Text = sInfo;
                 if (Result == 0)
                 {
                     Result = eanKusWS.WebServicesEAN.BHT_Kont_Prij_EAN(m_nIDUser, m_nIDBht, m_nIDTask, txtZbozi.Text, 0, Convert.ToInt32(txtPocetBaleni.Text.Length > 0 ? txtPocetBaleni.Text : "0"), "", txtPaleta.Text, "0", "", 0
-                                                                          , 4, 3, ref sInfo, ref szObsahR, ref szObsah, ref szObsahS, ref send, ref vazba, ref mnoz, ref jedn, ref nPocetBaleni);
+                                                                          , 4, 3, ref sInfo, ref szCisloZbozi, ref szText, ref szNazev, ref nCislo, ref szPoznamka, ref dCena, ref szJednotka, ref nPocetBaleni);
                     lblInfo.Text = sInfo;
                     if (Result == 0)
                     {                   

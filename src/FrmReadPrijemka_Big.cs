@@ -225,15 +225,15 @@ namespace ObdeDor
         private void _scanner_Done(object sender, ActionReadScannerCodeEventArgs e)
         {
             int nRetFunction;
-            string szzInfo;
-            string szzKod;
-            string szzSklKarta;
-            string szzKusovnik;
-            string szzNazevVyrCis;
-            double dbPocetKusu = 0;
-            string szzInfoAddKus;
-            int nIDByl = 0;
-            int nASN = 0;
+            string szInfo;
+            string szJednotka;
+            string szCisloZbozi;
+            string szText;
+            string szNazev;
+            double dCena = 0;
+            string szPoznamka;
+            int nCislo = 0;
+            int nIDTaskOut = 0;
             try
             {
                 // The scanner stays disabled during the web service call, and the finally block
@@ -241,12 +241,12 @@ namespace ObdeDor
                 _scanner.DisableBar();
 
                 nRetFunction = 0;
-                szzInfo = "";
-                szzSklKarta = "";
-                szzKusovnik = "";
-                szzNazevVyrCis = "";
-                szzInfoAddKus = "";
-                szzKod = "";
+                szInfo = "";
+                szCisloZbozi = "";
+                szText = "";
+                szNazev = "";
+                szPoznamka = "";
+                szJednotka = "";
 
                 tbxPrijemka.Text = e.ScannerCode;
 
@@ -258,17 +258,17 @@ namespace ObdeDor
                                                             e.ScannerCode, 0, 0,
                                                             "", "", "", "",
                                                             0, 10, 1,
-                                                            ref szzInfo,
-                                                            ref szzSklKarta,
-                                                            ref szzKusovnik,
-                                                            ref szzNazevVyrCis,
-                                                            ref nIDByl,
-                                                            ref szzInfoAddKus,
-                                                            ref dbPocetKusu,
-                                                            ref szzKod,
-                                                            ref nASN
+                                                            ref szInfo,
+                                                            ref szCisloZbozi,
+                                                            ref szText,
+                                                            ref szNazev,
+                                                            ref nCislo,
+                                                            ref szPoznamka,
+                                                            ref dCena,
+                                                            ref szJednotka,
+                                                            ref nIDTaskOut
                                                             );
-                lblInfo.Text = szzInfo;
+                lblInfo.Text = szInfo;
                 // A nonzero return is an error code, and cisChyba turns it into the text that is
                 // shown.
                 if (nRetFunction != 0)
@@ -278,15 +278,15 @@ namespace ObdeDor
                     this.ClearForm();
                     // The info text is set again after ClearForm so the service message stays
                     // visible beside the emptied barcode field.
-                    lblInfo.Text = szzInfo;
+                    lblInfo.Text = szInfo;
                     return;
                 }
                 else
                 {
-                    // On success the ID returned in nASN replaces nIDTask, so the counting screen
+                    // On success the ID returned in nIDTaskOut replaces nIDTask, so the counting screen
                     // and any later scan on this form use that ID rather than the one set by the
                     // caller.
-                    nIDTask = nASN;
+                    nIDTask = nIDTaskOut;
                     CallFrmPrijemEANKus(nIDTask);
                 }
 
