@@ -335,7 +335,7 @@ namespace ObdeDor
 		{
             string szChybaZprava = "";
             string szPozice = "";
-            int nTypPozice;
+            int nTypPalety;
             string szInfo = null;
 			int l_Err;
 			int idCisBalC = 0;
@@ -346,7 +346,7 @@ namespace ObdeDor
 				l_Err = 0;
 				szChybaZprava = "";
 				szPozice = "";
-				nTypPozice = 0;
+				nTypPalety = 0;
 				idCisBalCem = Convert.ToInt32(cbBaleni.SelectedValue);
 
 				if(txtPaleta.Text.Length == 0 || txtPaleta.Focused)
@@ -354,7 +354,7 @@ namespace ObdeDor
 					//Paleta
 					txtPaleta.Text = kod;
 					_dsBaleni = eanKusWS.WebServicesEAN.BHT_Naskl_EAN(nIDUser, nIDBht, nIDTask, txtPaleta.Text, 1, "","", "", 0,
-                        ref szChybaZprava, ref szPozice, ref nTypPozice, ref szInfo, ref idCisBalC, ref l_Err);
+                        ref szChybaZprava, ref szPozice, ref nTypPalety, ref szInfo, ref idCisBalC, ref l_Err);
 					lblInfoKos.Text = szChybaZprava;
 					if(l_Err != 0)
 					{
@@ -374,14 +374,14 @@ namespace ObdeDor
 							cbBaleni.Enabled = false;
 						}
 						txtZbozi.Text = "";
-						if(nTypPozice == 0)
+						if(nTypPalety == 0)
 						{
 							btnJinaPozice.Enabled = true;
 							txtZbozi.Enabled = false;
 							txtPozice.Text = szPozice;
 
 							txtPozice.Focus();
-							_nTypPalety = nTypPozice;
+							_nTypPalety = nTypPalety;
 							lblInfoKos.Text = szChybaZprava;
 						}
 						else
@@ -389,7 +389,7 @@ namespace ObdeDor
 							btnJinaPozice.Enabled = true;
 							txtZbozi.Enabled = true;
 							txtZbozi.Focus();
-							_nTypPalety = nTypPozice;
+							_nTypPalety = nTypPalety;
 							lblInfoKos.Text = szChybaZprava;
 						}
 					}
@@ -410,7 +410,7 @@ namespace ObdeDor
 
 						txtZbozi.Text = szinput;
 						eanKusWS.WebServicesEAN.BHT_Naskl_EAN(nIDUser, nIDBht, nIDTask, txtPaleta.Text, 3, txtZbozi.Text, "", "",0,
-                            ref szChybaZprava, ref szPozice, ref nTypPozice, ref szInfo, ref idCisBalC, ref l_Err);
+                            ref szChybaZprava, ref szPozice, ref nTypPalety, ref szInfo, ref idCisBalC, ref l_Err);
 						lblInfoKos.Text = szChybaZprava;
 						if(l_Err !=0)
 						{
@@ -435,7 +435,7 @@ namespace ObdeDor
 								if(_nTypPalety != 1)
 								{
                                     eanKusWS.WebServicesEAN.BHT_Naskl_EAN(nIDUser, nIDBht, nIDTask, txtPaleta.Text, 6, kod, "", "", 0,
-                                        ref szChybaZprava, ref szPozice, ref nTypPozice, ref szInfo, ref idCisBalC, ref l_Err);
+                                        ref szChybaZprava, ref szPozice, ref nTypPalety, ref szInfo, ref idCisBalC, ref l_Err);
 									if(l_Err !=0)
 									{
 										MessageBox.Show(m_cisChyba.GetErrText(l_Err));
@@ -445,7 +445,7 @@ namespace ObdeDor
 									else
 									{
 										eanKusWS.WebServicesEAN.BHT_Naskl_EAN(nIDUser, nIDBht, nIDTask, txtPaleta.Text, 2, txtZbozi.Text, "", "",idCisBalCem,
-                                            ref szChybaZprava, ref szPozice, ref nTypPozice, ref szInfo, ref idCisBalC, ref l_Err);
+                                            ref szChybaZprava, ref szPozice, ref nTypPalety, ref szInfo, ref idCisBalC, ref l_Err);
 										lblInfoKos.Text = szChybaZprava;
 										if(l_Err !=0)
 										{
@@ -465,7 +465,7 @@ namespace ObdeDor
 									if(_nTypPalety == 1)
 									{
                                         eanKusWS.WebServicesEAN.BHT_Naskl_EAN(nIDUser, nIDBht, nIDTask, txtPaleta.Text, 6, kod, "", "", 0,
-                                            ref szChybaZprava, ref szPozice, ref nTypPozice, ref szInfo, ref idCisBalC, ref l_Err);
+                                            ref szChybaZprava, ref szPozice, ref nTypPalety, ref szInfo, ref idCisBalC, ref l_Err);
 										if(l_Err !=0)
 										{
 											MessageBox.Show(m_cisChyba.GetErrText(l_Err));
@@ -487,7 +487,7 @@ namespace ObdeDor
 									{
 										txtPozice.Text = kod;
                                         eanKusWS.WebServicesEAN.BHT_Naskl_EAN(nIDUser, nIDBht, nIDTask, txtPaleta.Text, 2, txtZbozi.Text, "", "", idCisBalCem,
-                                            ref szChybaZprava, ref szPozice, ref nTypPozice, ref szInfo, ref idCisBalC, ref l_Err);
+                                            ref szChybaZprava, ref szPozice, ref nTypPalety, ref szInfo, ref idCisBalC, ref l_Err);
 										lblInfoKos.Text = szChybaZprava;
 										if(l_Err !=0)
 										{
@@ -524,7 +524,7 @@ namespace ObdeDor
 									//Zde volani zasobniku !!!
 #if(VOLANI_ZASOBNIKU)
                                     eanKusWS.WebServicesEAN.BHT_Naskl_EAN(nIDUser, nIDBht, nIDTask, txtPaleta.Text, 5, txtZbozi.Text, txtNaPaletu.Text, "", 0,
-                                        ref szChybaZprava, ref szPozice, ref nTypPozice, ref szInfo, ref idCisBalC, ref l_Err);
+                                        ref szChybaZprava, ref szPozice, ref nTypPalety, ref szInfo, ref idCisBalC, ref l_Err);
 #endif
 									lblInfoKos.Text = szChybaZprava;
 									if(l_Err !=0)
@@ -536,7 +536,7 @@ namespace ObdeDor
 									else
 									{
                                         eanKusWS.WebServicesEAN.BHT_Naskl_EAN(nIDUser, nIDBht, nIDTask, txtNaPaletu.Text, 2, txtZbozi.Text, txtNaPaletu.Text, "", idCisBalCem,
-                                            ref szChybaZprava, ref szPozice, ref nTypPozice, ref szInfo, ref idCisBalC, ref l_Err);
+                                            ref szChybaZprava, ref szPozice, ref nTypPalety, ref szInfo, ref idCisBalC, ref l_Err);
 										lblInfoKos.Text = szChybaZprava;
 										if(l_Err !=0)
 										{
@@ -553,7 +553,7 @@ namespace ObdeDor
 								else
 								{
                                     eanKusWS.WebServicesEAN.BHT_Naskl_EAN(nIDUser, nIDBht, nIDTask, txtPaleta.Text, 8, txtZbozi.Text, txtNaPaletu.Text, "",0,
-                                        ref szChybaZprava, ref szPozice, ref nTypPozice, ref szInfo, ref idCisBalC, ref l_Err);
+                                        ref szChybaZprava, ref szPozice, ref nTypPalety, ref szInfo, ref idCisBalC, ref l_Err);
 									lblInfoKos.Text = szChybaZprava;
 									if(l_Err !=0)
 									{
@@ -566,7 +566,7 @@ namespace ObdeDor
 										m_bNovaPaleta = false;
 										cbBaleni.Enabled = false;
                                         eanKusWS.WebServicesEAN.BHT_Naskl_EAN(nIDUser, nIDBht, nIDTask, txtNaPaletu.Text, 2, txtZbozi.Text, txtNaPaletu.Text, "", idCisBalCem,
-                                            ref szChybaZprava, ref szPozice, ref nTypPozice, ref szInfo, ref idCisBalC, ref l_Err);
+                                            ref szChybaZprava, ref szPozice, ref nTypPalety, ref szInfo, ref idCisBalC, ref l_Err);
 										lblInfoKos.Text = szChybaZprava;
 										if(l_Err !=0)
 										{
@@ -825,14 +825,14 @@ namespace ObdeDor
 
             string szChybaZprava = "";
             string szPozice = "";
-            int nTypPozice = 0;
+            int nTypPalety = 0;
             string szInfo = null;
             int _lIDCisBaleni = 0;
 
 			try
 			{
 				eanKusWS.WebServicesEAN.BHT_Naskl_EAN(nIDUser, nIDBht, nIDTask, txtPaleta.Text, 7, "","", "",0,
-	                ref szChybaZprava, ref szPozice, ref nTypPozice, ref szInfo, ref _lIDCisBaleni, ref l_Err);
+	                ref szChybaZprava, ref szPozice, ref nTypPalety, ref szInfo, ref _lIDCisBaleni, ref l_Err);
 	            if (l_Err != 0)	
 				{
 					MessageBox.Show(m_cisChyba.GetErrText(l_Err));
@@ -855,14 +855,14 @@ namespace ObdeDor
 
             string szChybaZprava = "";
             string szPozice = "";
-            int nTypPozice = 0;
+            int nTypPalety = 0;
             string szInfo = null;
             int _lIDCisBaleni = 0; 
             
 			try
 			{
 	            eanKusWS.WebServicesEAN.BHT_Naskl_EAN(nIDUser, nIDBht, nIDTask, txtPaleta.Text, 4,txtZbozi.Text, "", "", 0,
-	                ref szChybaZprava, ref szPozice, ref nTypPozice, ref szInfo, ref _lIDCisBaleni, ref l_Err);
+	                ref szChybaZprava, ref szPozice, ref nTypPalety, ref szInfo, ref _lIDCisBaleni, ref l_Err);
 	            lblInfoKos.Text = szChybaZprava;
 				if(l_Err !=0)
 				{

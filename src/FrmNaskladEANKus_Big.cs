@@ -429,12 +429,12 @@ namespace ObdeDor
         {
             try
             {
-                string szIDZbozi = null;
-                int nIDZbozi = 0;
-                int nIDPozice = 0;
+                string szInfo = null;
+                int nIDBaleni = 0;
+                int nChyba = 0;
                 string szMessage = "";
                 string szPozice = "";
-                int nTyp = 0;
+                int nTypPalety = 0;
 
                 // The pallet branch runs when no pallet is entered yet or the pallet box has
                 // focus, so a rescan while it is focused starts over with a new pallet. Every
@@ -444,20 +444,20 @@ namespace ObdeDor
                     this.txtPaleta.Text = kod;
 
                     // Only this call keeps its returned DataSet. Its first table fills the
-                    // packaging combo, and the returned nIDZbozi selects the matching lIDCisBaleni
+                    // packaging combo, and the returned nIDBaleni selects the matching lIDCisBaleni
                     // row.
                     this._dsBaleni = this.eanKusWS.WebServicesEAN.BHT_Naskl_EAN(
                         this.nIDUser, this.nIDBht, this.nIDTask, txtPaleta.Text, 1, "", "", "", 0, ref szMessage,
-                             ref szPozice, ref nTyp, ref szIDZbozi, ref nIDZbozi, ref nIDPozice);
+                             ref szPozice, ref nTypPalety, ref szInfo, ref nIDBaleni, ref nChyba);
 
                     this.lblInfoKos.Text = szMessage;
 
-                    // A nonzero nIDPozice from the service is an error code. GetErrText turns it
+                    // A nonzero nChyba from the service is an error code. GetErrText turns it
                     // into a message, and the form is reset.
-                    if (nIDPozice != 0)
+                    if (nChyba != 0)
                     {
                         this._scanner.ErrorBeep();
-                        MessageBox.Show(this.cisChyba.GetErrText(nIDPozice));
+                        MessageBox.Show(this.cisChyba.GetErrText(nChyba));
 
                         ClearForm();
                         this.txtPaleta.Focus();
@@ -469,24 +469,24 @@ namespace ObdeDor
                             this.cbBaleni.DataSource = this._dsBaleni.Tables[0].DefaultView;
                             this.cbBaleni.DisplayMember = "szNazev";
                             this.cbBaleni.ValueMember = "lIDCisBaleni";
-                            this.cbBaleni.SelectedValue = nIDZbozi;
+                            this.cbBaleni.SelectedValue = nIDBaleni;
                             this.cbBaleni.Enabled = false;
                         }
 
                         this.txtZbozi.Text = "";
 
-                        // The nTyp returned here is kept in _nTypPalety, and it decides the path
+                        // The nTypPalety returned here is kept in _nTypPalety, and it decides the path
                         // taken later when a position is scanned. With 0, goods entry is disabled
                         // and focus goes straight to the suggested position. Otherwise the goods
                         // box is enabled and must be scanned first.
-                        if (nTyp == 0)
+                        if (nTypPalety == 0)
                         {
                             this.btnJinaPozice.Enabled = true;
 
                             this.txtZbozi.Enabled = false;
                             this.txtPozice.Text = szPozice;
                             this.txtPozice.Focus();
-                            this._nTypPalety = nTyp;
+                            this._nTypPalety = nTypPalety;
                             this.lblInfoKos.Text = szMessage;
                         }
                         else
@@ -495,7 +495,7 @@ namespace ObdeDor
 
                             this.txtZbozi.Enabled = true;
                             this.txtZbozi.Focus();
-                            this._nTypPalety = nTyp;
+                            this._nTypPalety = nTypPalety;
                             this.lblInfoKos.Text = szMessage;
                         }
                     }
@@ -519,14 +519,14 @@ namespace ObdeDor
 
                         this.eanKusWS.WebServicesEAN.BHT_Naskl_EAN(this.nIDUser, this.nIDBht, this.nIDTask,
                                     this.txtPaleta.Text, 3, this.txtZbozi.Text, "", "", 0, ref szMessage,
-                                    ref szPozice, ref nTyp, ref szIDZbozi, ref nIDZbozi, ref nIDPozice);
+                                    ref szPozice, ref nTypPalety, ref szInfo, ref nIDBaleni, ref nChyba);
 
                         this.lblInfoKos.Text = szMessage;
 
-                        if (nIDPozice != 0)
+                        if (nChyba != 0)
                         {
                             this._scanner.ErrorBeep();
-                            MessageBox.Show(this.cisChyba.GetErrText(nIDPozice));
+                            MessageBox.Show(this.cisChyba.GetErrText(nChyba));
 
                             ClearForm();
                             this.txtZbozi.Focus();
@@ -554,12 +554,12 @@ namespace ObdeDor
                             {
                                 //pozice pro zbozi
                                 this.eanKusWS.WebServicesEAN.BHT_Naskl_EAN(this.nIDUser, this.nIDBht, this.nIDTask,
-                                    this.txtPaleta.Text, 6, kod, "", "", 0, ref szMessage, ref szPozice, ref nTyp,
-                                        ref szIDZbozi, ref nIDZbozi, ref nIDPozice);
+                                    this.txtPaleta.Text, 6, kod, "", "", 0, ref szMessage, ref szPozice, ref nTypPalety,
+                                        ref szInfo, ref nIDBaleni, ref nChyba);
 
-                                if (nIDPozice != 0)
+                                if (nChyba != 0)
                                 {
-                                    MessageBox.Show(this.cisChyba.GetErrText(nIDPozice));
+                                    MessageBox.Show(this.cisChyba.GetErrText(nChyba));
 
                                     // The rejected position is cleared, so the next scan goes
                                     // through the empty-box path again rather than the must-match
@@ -572,13 +572,13 @@ namespace ObdeDor
 
                                     this.eanKusWS.WebServicesEAN.BHT_Naskl_EAN(this.nIDUser, this.nIDBht, this.nIDTask,
                                         this.txtPaleta.Text, 2, this.txtZbozi.Text, "", "", 0, ref szMessage, ref szPozice,
-                                            ref nTyp, ref szIDZbozi, ref nIDZbozi, ref nIDPozice);
+                                            ref nTypPalety, ref szInfo, ref nIDBaleni, ref nChyba);
 
                                     lblInfoKos.Text = szMessage;
 
-                                    if (nIDPozice != 0)
+                                    if (nChyba != 0)
                                     {
-                                        MessageBox.Show(this.cisChyba.GetErrText(nIDPozice));
+                                        MessageBox.Show(this.cisChyba.GetErrText(nChyba));
 
                                         // On a failed store call the position text is kept. A
                                         // rescan of the same code then takes the must-match path
@@ -599,12 +599,12 @@ namespace ObdeDor
                                 if (this._nTypPalety == 1)
                                 {
                                     this.eanKusWS.WebServicesEAN.BHT_Naskl_EAN(this.nIDUser, this.nIDBht, this.nIDTask,
-                                        this.txtPaleta.Text, 6, kod, "", "", 0, ref szMessage, ref szPozice, ref nTyp,
-                                        ref szIDZbozi, ref nIDZbozi, ref nIDPozice);
+                                        this.txtPaleta.Text, 6, kod, "", "", 0, ref szMessage, ref szPozice, ref nTypPalety,
+                                        ref szInfo, ref nIDBaleni, ref nChyba);
 
-                                    if (nIDPozice != 0)
+                                    if (nChyba != 0)
                                     {
-                                        MessageBox.Show(this.cisChyba.GetErrText(nIDPozice));
+                                        MessageBox.Show(this.cisChyba.GetErrText(nChyba));
 
                                         this.txtPozice.Text = "";
                                         this.txtPozice.Focus();
@@ -623,13 +623,13 @@ namespace ObdeDor
 
                                 this.eanKusWS.WebServicesEAN.BHT_Naskl_EAN(this.nIDUser, this.nIDBht, this.nIDTask,
                                     this.txtPaleta.Text, 2, this.txtZbozi.Text, "", "", 0, ref szMessage, ref szPozice,
-                                        ref nTyp, ref szIDZbozi, ref nIDZbozi, ref nIDPozice);
+                                        ref nTypPalety, ref szInfo, ref nIDBaleni, ref nChyba);
 
                                 lblInfoKos.Text = szMessage;
 
-                                if (nIDPozice != 0)
+                                if (nChyba != 0)
                                 {
-                                    MessageBox.Show(this.cisChyba.GetErrText(nIDPozice));
+                                    MessageBox.Show(this.cisChyba.GetErrText(nChyba));
 
                                     this.txtPozice.Focus();
                                 }
@@ -664,13 +664,13 @@ namespace ObdeDor
                         {
                             this.eanKusWS.WebServicesEAN.BHT_Naskl_EAN(this.nIDUser, this.nIDBht, this.nIDTask,
                                 this.txtPaleta.Text, 5, this.txtZbozi.Text, this.txtNaPaletu.Text, "", 0, ref szMessage,
-                                ref szPozice, ref nTyp, ref szIDZbozi, ref nIDZbozi, ref nIDPozice);
+                                ref szPozice, ref nTypPalety, ref szInfo, ref nIDBaleni, ref nChyba);
 
                             lblInfoKos.Text = szMessage;
 
-                            if (nIDPozice != 0)
+                            if (nChyba != 0)
                             {
-                                MessageBox.Show(this.cisChyba.GetErrText(nIDPozice));
+                                MessageBox.Show(this.cisChyba.GetErrText(nChyba));
 
                                 this.txtNaPaletu.Text = "";
                                 this.txtNaPaletu.Focus();
@@ -679,13 +679,13 @@ namespace ObdeDor
                             {
                                 this.eanKusWS.WebServicesEAN.BHT_Naskl_EAN(this.nIDUser, this.nIDBht, this.nIDTask, 
                                     this.txtNaPaletu.Text, 2, this.txtZbozi.Text, this.txtNaPaletu.Text, "", 0, ref szMessage,
-                                    ref szPozice, ref nTyp, ref szIDZbozi, ref nIDZbozi, ref nIDPozice);
+                                    ref szPozice, ref nTypPalety, ref szInfo, ref nIDBaleni, ref nChyba);
 
                                 lblInfoKos.Text = szMessage;
 
-                                if (nIDPozice != 0)
+                                if (nChyba != 0)
                                 {
-                                    MessageBox.Show(this.cisChyba.GetErrText(nIDPozice));
+                                    MessageBox.Show(this.cisChyba.GetErrText(nChyba));
 
                                     this.txtNaPaletu.Text = "";
                                     this.txtNaPaletu.Focus();
@@ -699,14 +699,14 @@ namespace ObdeDor
                         else//nova paleta
                         {
                             this.eanKusWS.WebServicesEAN.BHT_Naskl_EAN(this.nIDUser, this.nIDBht, this.nIDTask, this.txtPaleta.Text, 8,
-                            this.txtZbozi.Text, this.txtNaPaletu.Text, "", 0, ref szMessage, ref szPozice, ref nTyp,
-                                ref szIDZbozi, ref nIDZbozi, ref nIDPozice);
+                            this.txtZbozi.Text, this.txtNaPaletu.Text, "", 0, ref szMessage, ref szPozice, ref nTypPalety,
+                                ref szInfo, ref nIDBaleni, ref nChyba);
 
                             lblInfoKos.Text = szMessage;
 
-                            if (nIDPozice != 0)
+                            if (nChyba != 0)
                             {
-                                MessageBox.Show(this.cisChyba.GetErrText(nIDPozice));
+                                MessageBox.Show(this.cisChyba.GetErrText(nChyba));
 
                                 this.txtNaPaletu.Text = "";
                                 this.txtNaPaletu.Focus();
@@ -720,13 +720,13 @@ namespace ObdeDor
                                 this.cbBaleni.Enabled = false;
                                 this.eanKusWS.WebServicesEAN.BHT_Naskl_EAN(this.nIDUser, this.nIDBht, this.nIDTask,
                                     this.txtNaPaletu.Text, 2, this.txtZbozi.Text, this.txtNaPaletu.Text, "", 0, ref szMessage,
-                                    ref szPozice, ref nTyp, ref szIDZbozi, ref nIDZbozi, ref nIDPozice);
+                                    ref szPozice, ref nTypPalety, ref szInfo, ref nIDBaleni, ref nChyba);
 
                                 lblInfoKos.Text = szMessage;
 
-                                if (nIDPozice != 0)
+                                if (nChyba != 0)
                                 {
-                                    MessageBox.Show(this.cisChyba.GetErrText(nIDPozice));
+                                    MessageBox.Show(this.cisChyba.GetErrText(nChyba));
 
                                     this.txtNaPaletu.Text = "";
                                     this.txtNaPaletu.Focus();
@@ -864,20 +864,20 @@ namespace ObdeDor
         /// </summary>
         private void butStorno_Click(object sender, System.EventArgs e)
 		{
-			int nIDPozice = 0;
+			int nChyba = 0;
 			string szMessage = "";
 			string szPozice = "";
-			int nTyp = 0;
-			string szIDZbozi = null;
-			int nIDZbozi = 0;
+			int nTypPalety = 0;
+			string szInfo = null;
+			int nIDBaleni = 0;
 
 			try
 			{
 				eanKusWS.WebServicesEAN.BHT_Naskl_EAN(this.nIDUser, this.nIDBht, this.nIDTask, 
-					this.txtPaleta.Text, 7, "", "", "", 0, ref szMessage, ref szPozice, ref nTyp, ref szIDZbozi, ref nIDZbozi, ref nIDPozice );
-				if( nIDPozice != 0 )
+					this.txtPaleta.Text, 7, "", "", "", 0, ref szMessage, ref szPozice, ref nTypPalety, ref szInfo, ref nIDBaleni, ref nChyba );
+				if( nChyba != 0 )
 				{
-					MessageBox.Show(this.cisChyba.GetErrText(nIDPozice));
+					MessageBox.Show(this.cisChyba.GetErrText(nChyba));
 				}
 				else ClearForm();
 			}
@@ -894,24 +894,24 @@ namespace ObdeDor
 		/// </summary>
 		private void butPrerusit_Click(object sender, System.EventArgs e)
 		{
-			int nIDPozice = 0;
+			int nChyba = 0;
 			string szMessage = "";
 			string szPozice = "";
-			int nTyp = 0;
-            string szIDZbozi = null;
-            int nIDZbozi = 0;
+			int nTypPalety = 0;
+            string szInfo = null;
+            int nIDBaleni = 0;
 
 			try
 			{
 	            eanKusWS.WebServicesEAN.BHT_Naskl_EAN(this.nIDUser, this.nIDBht, this.nIDTask,
 	                this.txtPaleta.Text, 4, txtZbozi.Text, "", "", 0, ref szMessage, ref szPozice, 
-	                ref nTyp, ref szIDZbozi, ref nIDZbozi, ref nIDPozice);
+	                ref nTypPalety, ref szInfo, ref nIDBaleni, ref nChyba);
 
 	            this.lblInfoKos.Text = szMessage;
 
-				if(nIDPozice != 0)
+				if(nChyba != 0)
 				{
-					MessageBox.Show(this.cisChyba.GetErrText(nIDPozice));
+					MessageBox.Show(this.cisChyba.GetErrText(nChyba));
 				}
 			}
 			catch (Exception err)
