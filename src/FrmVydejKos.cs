@@ -374,45 +374,45 @@ public class FrmVydejKos : System.Windows.Forms.Form
       // The bar is off while the server call runs so a second scan cannot re-enter this handler;
       // the finally block always turns it back on, including on early returns.
       _scanner.DisableBar();
-      int inf = 0;
-      string err = "";
-      string czbz = "";
-      string nbzb = "";
-      string szbzb = "";
-      string jedn = "";
-      int posun = 0;
+      int nRet = 0;
+      string szInfo = "";
+      string szCislo = "";
+      string szNazev = "";
+      string szText = "";
+      string szJednotka = "";
+      int nCislo = 0;
       if (txtCislo.Focused)
         {
         m_szCarKod = e.ScannerCode;
         // First call: mode 1, quantity 0, to check the item against the issue and fetch its
         // number, name and unit.
-        inf = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EAN(nIDUser,
+        nRet = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EAN(nIDUser,
                                          nIDBht,
                                          nIDTask,
                                          m_szCarKod,
                                          0,
                                          1,0,
-                                         ref err,
-                                         ref czbz,
-                                         ref nbzb,
-                                         ref szbzb,
-                                         ref jedn,
-                                         ref posun
+                                         ref szInfo,
+                                         ref szCislo,
+                                         ref szNazev,
+                                         ref szText,
+                                         ref szJednotka,
+                                         ref nCislo
                                           );
         // On a rejected item the fields keep their previous values and focus returns to the item
         // box.
-        if (inf != 0)
+        if (nRet != 0)
           {
           // The item code stays the one checked last, which a confirming scan books.
           m_szCarKod = m_szEANZbozi;
-          MessageBox.Show(cisChyba.GetErrText(inf));
+          MessageBox.Show(cisChyba.GetErrText(nRet));
           txtCislo.Focus();
           return;
           }
-        lblInfoKos.Text = err;
-        txtCislo.Text = czbz;
-        txtNazev.Text = nbzb;
-        txtJednotka.Text = jedn;
+        lblInfoKos.Text = szInfo;
+        txtCislo.Text = szCislo;
+        txtNazev.Text = szNazev;
+        txtJednotka.Text = szJednotka;
         txtPocet.Text = "";
         txtPocet.Focus();
         // Remembered so the confirming scan can be compared with the item that was checked.
@@ -436,47 +436,47 @@ public class FrmVydejKos : System.Windows.Forms.Form
             }
 
             // Mode 2 with the typed quantity checks and saves the line.
-            inf = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EAN(nIDUser,
+            nRet = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EAN(nIDUser,
                                      nIDBht,
                                      nIDTask,
                                      m_szCarKod,
                                      System.Convert.ToInt32(txtPocet.Text.Length > 0 ? txtPocet.Text : "0"),
                                      2, // zadam pocet
                                      1, // provede kontrolu a ulozeni
-                                     ref err,
-                                     ref czbz,
-                                     ref nbzb,
-                                     ref szbzb,
-                                     ref jedn,
-                                     ref posun);
+                                     ref szInfo,
+                                     ref szCislo,
+                                     ref szNazev,
+                                     ref szText,
+                                     ref szJednotka,
+                                     ref nCislo);
             // Result 10 is answered with a Yes/No prompt, defaulting to No; Yes repeats the call
             // with mode 3 to accept a partial quantity, No leaves focus on the quantity.
-            if (inf == 10)
+            if (nRet == 10)
               {
               DialogResult dr;
-              dr = MessageBox.Show(cisChyba.GetErrText(inf),
+              dr = MessageBox.Show(cisChyba.GetErrText(nRet),
                 "Kotrola výdejky",
                 MessageBoxButtons.YesNo,
                 MessageBoxIcon.Exclamation,
                 MessageBoxDefaultButton.Button2);
               if (dr == DialogResult.Yes)
                 {
-                inf = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EAN(nIDUser,
+                nRet = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EAN(nIDUser,
                                            nIDBht,
                                            nIDTask,
                                            m_szCarKod,
                                            System.Convert.ToInt32(txtPocet.Text.Length > 0 ? txtPocet.Text : "0"),
                                            3, // challenge na zadavani castecneho mnozstvi
                                            1,
-                                           ref err,
-                                           ref czbz,
-                                           ref nbzb,
-                                           ref szbzb,
-                                           ref jedn,
-                                           ref posun);
-                if (inf != 0)
+                                           ref szInfo,
+                                           ref szCislo,
+                                           ref szNazev,
+                                           ref szText,
+                                           ref szJednotka,
+                                           ref nCislo);
+                if (nRet != 0)
                   {
-                  MessageBox.Show(cisChyba.GetErrText(inf));
+                  MessageBox.Show(cisChyba.GetErrText(nRet));
                   txtPocet.Focus();
                   return;
                   }
@@ -485,23 +485,23 @@ public class FrmVydejKos : System.Windows.Forms.Form
                   // ClearForm runs before the server text is shown so the message stays visible
                   // for the next item.
                   ClearForm();
-                  lblInfoKos.Text = err;
+                  lblInfoKos.Text = szInfo;
                   return;
                   }
                 }
               else txtPocet.Focus();
               }
             else
-            if (inf != 0)
+            if (nRet != 0)
               {
-              MessageBox.Show(cisChyba.GetErrText(inf));
+              MessageBox.Show(cisChyba.GetErrText(nRet));
               txtPocet.Focus();
               return;
               }
             else
               {
               ClearForm();
-              lblInfoKos.Text = err;
+              lblInfoKos.Text = szInfo;
               }
           }
         else
@@ -543,31 +543,31 @@ public class FrmVydejKos : System.Windows.Forms.Form
   /// </summary>
   private void butPrerusit_Click(object sender, System.EventArgs e)
     {
-    int inf = 999;
-    string err = "";
-    string czbz = "";
-    string nbzb = "";
-    string szbzb = "";
-    string jedn = "";
-    int posun = 0;
+    int nRet = 999;
+    string szInfo = "";
+    string szCislo = "";
+    string szNazev = "";
+    string szText = "";
+    string szJednotka = "";
+    int nCislo = 0;
     try
       {
-      inf = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EAN(nIDUser,
+      nRet = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EAN(nIDUser,
                                        nIDBht,
                                        nIDTask,
                                        m_szCarKod,
                                        0, // start cislo nevyuzivam ale nesmi byt prazdne
                                        0, // stornuji, neco mohl menit ale ted uz nechci
                                        2, // prerusim
-                                       ref err,
-                                       ref czbz,
-                                       ref nbzb,
-                                       ref szbzb,
-                                       ref jedn,
-                                       ref posun);
-      if (inf != 0)
+                                       ref szInfo,
+                                       ref szCislo,
+                                       ref szNazev,
+                                       ref szText,
+                                       ref szJednotka,
+                                       ref nCislo);
+      if (nRet != 0)
         {
-        MessageBox.Show(cisChyba.GetErrText(inf));
+        MessageBox.Show(cisChyba.GetErrText(nRet));
         }
       }
       // -----------------------
@@ -592,54 +592,54 @@ public class FrmVydejKos : System.Windows.Forms.Form
   /// </summary>
   private void butUlozit_Click(object sender, System.EventArgs e)
     {
-    int inf = 999;
-    string err = "";
-    string czbz = "";
-    string nbzb = "";
-    string szbzb = "";
-    string jedn = "";
-    int posun = 0;
+    int nRet = 999;
+    string szInfo = "";
+    string szCislo = "";
+    string szNazev = "";
+    string szText = "";
+    string szJednotka = "";
+    int nCislo = 0;
     try
       {
-      inf = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EAN(nIDUser,
+      nRet = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EAN(nIDUser,
                                        nIDBht,
                                        nIDTask,
                                        m_szCarKod,
                                        0, // start cislo nevyuzivam ale nesmi byt prazdne
                                        0, // nic nemenim
                                        3, // ulozim
-                                       ref err,
-                                       ref czbz,
-                                       ref nbzb,
-                                       ref szbzb,
-                                       ref jedn,
-                                       ref posun);
-      if (inf == 45)
+                                       ref szInfo,
+                                       ref szCislo,
+                                       ref szNazev,
+                                       ref szText,
+                                       ref szJednotka,
+                                       ref nCislo);
+      if (nRet == 45)
         {
         DialogResult dr;
-        dr = MessageBox.Show(cisChyba.GetErrText(inf),
+        dr = MessageBox.Show(cisChyba.GetErrText(nRet),
           "Výdej",
           MessageBoxButtons.YesNo,
           MessageBoxIcon.Exclamation,
           MessageBoxDefaultButton.Button2);
         if (dr == DialogResult.Yes)
           {
-          inf = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EAN(nIDUser,
+          nRet = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EAN(nIDUser,
                                          nIDBht,
                                          nIDTask,
                                          m_szCarKod,
                                            0, // start cislo nevyuzivam ale nesmi byt prazdne
                                            0, // nic nechci zadavat
                                            4, // chci ulozit s vynuceni i prazdneho mnozstvi
-                                         ref err,
-                                         ref czbz,
-                                         ref nbzb,
-                                         ref szbzb,
-                                         ref jedn,
-                                         ref posun);
-          if (inf != 0)
+                                         ref szInfo,
+                                         ref szCislo,
+                                         ref szNazev,
+                                         ref szText,
+                                         ref szJednotka,
+                                         ref nCislo);
+          if (nRet != 0)
             {
-            MessageBox.Show(cisChyba.GetErrText(inf));
+            MessageBox.Show(cisChyba.GetErrText(nRet));
             }
           // After a confirmed forced save the dialog closes with OK even if the retry returned an
           // error, which is only shown.
@@ -647,9 +647,9 @@ public class FrmVydejKos : System.Windows.Forms.Form
           }
         }
         else
-        if (inf != 0)
+        if (nRet != 0)
           {
-            MessageBox.Show(cisChyba.GetErrText(inf));
+            MessageBox.Show(cisChyba.GetErrText(nRet));
           }
           else
           {

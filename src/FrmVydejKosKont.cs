@@ -285,18 +285,18 @@ public class FrmVydejKosKont : System.Windows.Forms.Form
       // Type 20 uses the stock-removal call; every other type uses the issue call in mode 4.
       if (m_nTyp == 20)
         {
-        int inf = 999;
-        string err = "";
-        string czbz = "";
-        string nbzb = "";
-        string szbzb = "";
-        string jedn = "";
-        string codMista = "";
-        string pom = "";
-        int posun = 999;
+        int nRet = 999;
+        string szInfo = "";
+        string szPaleta = "";
+        string szPozice = "";
+        string szZbozi = "";
+        string szNazev = "";
+        string szText = "";
+        string szJednotka = "";
+        int nPocet = 999;
         int cislo_vyskl = 0;
-        int iPosun = 0;
-        inf = eanKusWS.WebServicesEAN.BHT_Vyskl_EAN(nIDUser,
+        int nIDRadek = 0;
+        nRet = eanKusWS.WebServicesEAN.BHT_Vyskl_EAN(nIDUser,
                                        nIDBht,
                                        m_nIDTask,
                                        0, // dodaci list
@@ -304,19 +304,19 @@ public class FrmVydejKosKont : System.Windows.Forms.Form
                                        0, // start seriove cislo
                                        5, // call
                                        1, // operace slouzici pro paging u sarzi
-                                       ref err,
-                                       ref iPosun,
-                                       ref czbz,
-                                       ref nbzb,
-                                       ref szbzb,
-                                       ref jedn,
-                                       ref codMista, // codMistaOut ted zatim nepotrebuji
-                                       ref pom,
-                                       ref posun,
+                                       ref szInfo,
+                                       ref nIDRadek,
+                                       ref szPaleta,
+                                       ref szPozice,
+                                       ref szZbozi,
+                                       ref szNazev,
+                                       ref szText,
+                                       ref szJednotka,
+                                       ref nPocet,
                                        ref cislo_vyskl); // ID task 
-        if (inf != 0)
+        if (nRet != 0)
           {
-          MessageBox.Show(cisChyba.GetErrText(inf));
+          MessageBox.Show(cisChyba.GetErrText(nRet));
           // A rejected code clears the info and document fields and leaves this form waiting for
           // the next scan.
           ClearForm();
@@ -330,29 +330,29 @@ public class FrmVydejKosKont : System.Windows.Forms.Form
         }
       else
         {
-        int inf = 999;
-        string err = "";
-        string czbz = "";
-        string nbzb = "";
-        string szbzb = "";
-        string jedn = "";
+        int nRet = 999;
+        string szInfo = "";
+        string szCislo = "";
+        string szNazev = "";
+        string szText = "";
+        string szJednotka = "";
         int cislo_vyskl = 0;
-        inf = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EAN(nIDUser,
+        nRet = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EAN(nIDUser,
                                          nIDBht,
                                          m_nIDTask,
                                          m_szCarKod,
                                          0, // start cislo nevyuzivam ale nesmi byt prazdne
                                          4, // call menu vyskladneni
                                          1, // operace slouzici pro paging u sarzi cviklo
-                                         ref err,
-                                         ref czbz,
-                                         ref nbzb,
-                                         ref szbzb,
-                                         ref jedn,
+                                         ref szInfo,
+                                         ref szCislo,
+                                         ref szNazev,
+                                         ref szText,
+                                         ref szJednotka,
                                          ref cislo_vyskl); // ID task
-        if (inf != 0)
+        if (nRet != 0)
           {
-          MessageBox.Show(cisChyba.GetErrText(inf));
+          MessageBox.Show(cisChyba.GetErrText(nRet));
           ClearForm();
           }
         else

@@ -402,12 +402,12 @@ namespace ObdeDor
 			try
 			{
 				int nRetVal=0;
-					string szJednotka = "";
-					string szList = "";
+					string szText = "";
+					string szInfo = "";
+					string szCislo = "";
 					string szNazev = "";
-					string szNazevList = "";
-					string szZkratkaJednotky="";
-					int nIDDokl = 0;
+					string szJednotka="";
+					int nCislo = 0;
 
 				// The reader stays off while the web call and any message box run, so a second
 				// scan cannot re-enter this handler. The finally block always turns it back on.
@@ -415,7 +415,7 @@ namespace ObdeDor
 				if ( txtCislo.Focused )
 				{
 					m_szCarKod = e.ScannerCode;
-					nRetVal = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EAN(nIDUser, nIDBht, nIDTask, m_szCarKod, 0, 1, 0, ref szList, ref szNazev, ref szNazevList, ref szJednotka, ref szZkratkaJednotky, ref nIDDokl);
+					nRetVal = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EAN(nIDUser, nIDBht, nIDTask, m_szCarKod, 0, 1, 0, ref szInfo, ref szCislo, ref szNazev, ref szText, ref szJednotka, ref nCislo);
 					if (nRetVal != 0)
 					{
 						// The item code stays the one checked last, which a confirming scan books.
@@ -425,10 +425,10 @@ namespace ObdeDor
 					}
 					else
 						{
-							lblInfoKos.Text = szList;
-							txtCislo.Text = szNazev;
-							txtNazev.Text = szNazevList;
-							txtJednotka.Text = szZkratkaJednotky;
+							lblInfoKos.Text = szInfo;
+							txtCislo.Text = szCislo;
+							txtNazev.Text = szNazev;
+							txtJednotka.Text = szJednotka;
 							txtPocet.Text = "";
 							txtPocet.Focus();
 							m_szEANZbozi = e.ScannerCode;
@@ -443,7 +443,7 @@ namespace ObdeDor
 						// The quantity is booked against m_szCarKod from the first scan. This scan
 						// only confirms that the same code was read. A long digit string can
 						// overflow ToInt32; the catch below then shows the connection message.
-						nRetVal = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EAN(nIDUser, nIDBht, nIDTask, m_szCarKod, System.Convert.ToInt32(txtPocet.Text.Length>0 ? txtPocet.Text : "0"), 2, 1, ref szList, ref szNazev, ref szNazevList, ref szJednotka, ref szZkratkaJednotky, ref nIDDokl);
+						nRetVal = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EAN(nIDUser, nIDBht, nIDTask, m_szCarKod, System.Convert.ToInt32(txtPocet.Text.Length>0 ? txtPocet.Text : "0"), 2, 1, ref szInfo, ref szCislo, ref szNazev, ref szText, ref szJednotka, ref nCislo);
 						// On 10 the server wants the worker to decide. On Yes the same quantity is
 						// resent with 3 instead of 2 as the sixth argument. On No nothing is
 						// booked and focus stays on the quantity.
@@ -455,7 +455,7 @@ namespace ObdeDor
 							DialogResult dlg = MessageBox.Show(cisChyba.GetErrText(nRetVal),"Kotrola výdejky", btnBtn, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button2 );
 							if (dlg == DialogResult.Yes)
 							{
-								nRetVal = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EAN(nIDUser, nIDBht, nIDTask, m_szCarKod, System.Convert.ToInt32(txtPocet.Text.Length>0 ? txtPocet.Text : "0"), 3, 1, ref szList, ref szNazev, ref szNazevList, ref szJednotka, ref szZkratkaJednotky, ref nIDDokl);
+								nRetVal = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EAN(nIDUser, nIDBht, nIDTask, m_szCarKod, System.Convert.ToInt32(txtPocet.Text.Length>0 ? txtPocet.Text : "0"), 3, 1, ref szInfo, ref szCislo, ref szNazev, ref szText, ref szJednotka, ref nCislo);
 
 								if (nRetVal != 0)
 								{
@@ -466,9 +466,9 @@ namespace ObdeDor
 								else
 								{
 									// ClearForm also blanks the fields, so lblInfoKos is refilled
-									// from szList after it.
+									// from szInfo after it.
 									ClearForm();
-									lblInfoKos.Text = szList;
+									lblInfoKos.Text = szInfo;
 								}
 							}
 							else
@@ -477,7 +477,7 @@ namespace ObdeDor
 						else if ( nRetVal == 0 )
 						{
 							ClearForm();
-							lblInfoKos.Text = szList;
+							lblInfoKos.Text = szInfo;
 						}
 						else
 						{
@@ -523,18 +523,18 @@ namespace ObdeDor
 	private void butPrerusit_Click(object sender, System.EventArgs e)
 	{
 		int nRetVal = 999;
-		string list="";
-		string nazev="";
-		string nazevList="";
-				string szJednotka = "";
-				string szZkratkaJednotky="";
-				int nIDDokl = 0;
+		string szInfo="";
+		string szCislo="";
+		string szNazev="";
+				string szText = "";
+				string szJednotka="";
+				int nCislo = 0;
 		try
 		{
 
 			// The quantity and sixth argument are 0 and the mode is 2 here. The form closes with
 			// Cancel whether the call succeeds, fails or throws.
-			nRetVal = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EAN(nIDUser, nIDBht, nIDTask, m_szCarKod, 0, 0, 2, ref list, ref nazev, ref nazevList, ref szJednotka, ref szZkratkaJednotky, ref nIDDokl);
+			nRetVal = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EAN(nIDUser, nIDBht, nIDTask, m_szCarKod, 0, 0, 2, ref szInfo, ref szCislo, ref szNazev, ref szText, ref szJednotka, ref nCislo);
 			if (nRetVal != 0)
 			{
 				System.Windows.Forms.MessageBox.Show(cisChyba.GetErrText(nRetVal));
@@ -556,12 +556,12 @@ namespace ObdeDor
 	private void butUlozit_Click(object sender, System.EventArgs e)
 	{
 		int nRetVal = 999;
-		string list="";
-		string nazev="";
-		string nazevList="";
-				string szJednotka = "";
-				string szZkratkaJednotky="";
-				int nIDDokl = 0;
+		string szInfo="";
+		string szCislo="";
+		string szNazev="";
+				string szText = "";
+				string szJednotka="";
+				int nCislo = 0;
 		try
 		{
 			#region Výdejka
@@ -569,14 +569,14 @@ namespace ObdeDor
 			// Saving uses mode 3. On 45 the worker is asked, and Yes resends with mode 4. After
 			// Yes the form closes with OK even if that call returned an error. On No the form
 			// stays open.
-			nRetVal = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EAN(nIDUser, nIDBht, nIDTask, m_szCarKod, 0, 0, 3, ref list, ref nazev, ref nazevList, ref szJednotka, ref szZkratkaJednotky, ref nIDDokl);
+			nRetVal = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EAN(nIDUser, nIDBht, nIDTask, m_szCarKod, 0, 0, 3, ref szInfo, ref szCislo, ref szNazev, ref szText, ref szJednotka, ref nCislo);
 			if ( nRetVal == 45)
 			{
 				MessageBoxButtons btnBtn = MessageBoxButtons.YesNo;
 				DialogResult dlg = MessageBox.Show(cisChyba.GetErrText(nRetVal),"Výdej", btnBtn, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button2 );
 				if (dlg == DialogResult.Yes)
 				{
-					nRetVal = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EAN(nIDUser, nIDBht, nIDTask, m_szCarKod, 0, 0, 4, ref list, ref nazev, ref nazevList, ref szJednotka, ref szZkratkaJednotky, ref nIDDokl);
+					nRetVal = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EAN(nIDUser, nIDBht, nIDTask, m_szCarKod, 0, 0, 4, ref szInfo, ref szCislo, ref szNazev, ref szText, ref szJednotka, ref nCislo);
 				
 					if (nRetVal != 0)
 					{
