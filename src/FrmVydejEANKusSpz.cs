@@ -460,7 +460,7 @@ namespace ObdeDor
 
 
                     int nError = 0;
-                    string szSpz = "";
+                    string szCislo = "";
                     string szPaleta = "";
                     string szInfo = "";
                     string szNazev = "";
@@ -481,7 +481,7 @@ namespace ObdeDor
                         // Pallet lookup: step 1 with quantity 0. The service fills in item, unit,
                         // pallet and count through the ref arguments, and m_szPaleta is stored
                         // only on success so that a later confirmation scan can match it.
-                        nError = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EANSpz(nIDUser, nIDBht, nIDTask, txtSpz.Text, e.ScannerCode, 0, 1, 0, ref szInfo, ref szSpz, ref szNazev, ref szPaleta, ref szUnit, ref nPocet);
+                        nError = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EANSpz(nIDUser, nIDBht, nIDTask, txtSpz.Text, e.ScannerCode, 0, 1, 0, ref szInfo, ref szCislo, ref szNazev, ref szPaleta, ref szUnit, ref nPocet);
                         if (nError != 0)
                         {
                             MessageBox.Show(cisChyba.GetErrText(nError));
@@ -491,7 +491,7 @@ namespace ObdeDor
                         else
                         {
                             lblInfoKos.Text = szInfo;
-                            txtCislo.Text = szSpz;
+                            txtCislo.Text = szCislo;
                             txtNazev.Text = szNazev;
                             txtJednotka.Text = szUnit;
                             txtPaleta.Text = szPaleta;
@@ -509,7 +509,7 @@ namespace ObdeDor
                         if (m_szPaleta == e.ScannerCode) //pokud je stejné eancode jako v práve načteném zboží v tomto případě je to načtení potvrzení množství
                         {
                             //kontrola množství
-                            nError = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EANSpz(nIDUser, nIDBht, nIDTask, txtSpz.Text, m_szPaleta, Convert.ToInt32(txtPocet.Text), 2, 1, ref szInfo, ref szSpz, ref szNazev, ref szPaleta, ref szUnit, ref nPocet);
+                            nError = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EANSpz(nIDUser, nIDBht, nIDTask, txtSpz.Text, m_szPaleta, Convert.ToInt32(txtPocet.Text), 2, 1, ref szInfo, ref szCislo, ref szNazev, ref szPaleta, ref szUnit, ref nPocet);
                             // Error 10 is a warning the user may override. Yes repeats the check
                             // with step 3 instead of 2 to force it through, and the default button
                             // is No.
@@ -519,7 +519,7 @@ namespace ObdeDor
                                 DialogResult result = MessageBox.Show(cisChyba.GetErrText(nError), "Kotrola výdejky", btn, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
                                 if (result == DialogResult.Yes)
                                 {
-                                    nError = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EANSpz(nIDUser, nIDBht, nIDTask, txtSpz.Text, m_szPaleta, Convert.ToInt32(txtPocet.Text), 3, 1, ref szInfo, ref szSpz, ref szNazev, ref szPaleta, ref szUnit, ref nPocet);
+                                    nError = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EANSpz(nIDUser, nIDBht, nIDTask, txtSpz.Text, m_szPaleta, Convert.ToInt32(txtPocet.Text), 3, 1, ref szInfo, ref szCislo, ref szNazev, ref szPaleta, ref szUnit, ref nPocet);
                                     if (nError != 0)
                                     {
                                         MessageBox.Show(cisChyba.GetErrText(nError));
@@ -601,7 +601,7 @@ namespace ObdeDor
 		private void butPrerusit_Click(object sender, System.EventArgs e)
 		{   
             int nError = 999;
-            string szSpz = "";
+            string szCislo = "";
             string szPaleta = "";
             string szInfo = "";
             string szNazev = "";
@@ -611,7 +611,7 @@ namespace ObdeDor
 			{
                 // Interrupt is action 2 with quantity 0. The dialog closes with Cancel even if the
                 // call fails or throws.
-                nError = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EANSpz(nIDUser, nIDBht, nIDTask, txtSpz.Text, m_szPaleta, 0, 0, 2, ref szInfo, ref szSpz, ref szNazev, ref szPaleta, ref szUnit, ref amount);
+                nError = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EANSpz(nIDUser, nIDBht, nIDTask, txtSpz.Text, m_szPaleta, 0, 0, 2, ref szInfo, ref szCislo, ref szNazev, ref szPaleta, ref szUnit, ref amount);
                 if (nError != 0)
                 {
                     MessageBox.Show(cisChyba.GetErrText(nError));
@@ -633,7 +633,7 @@ namespace ObdeDor
         private void butUlozit_Click(object sender, System.EventArgs e)
         {
             int nError = 999;
-            string szSpz = "";
+            string szCislo = "";
             string szPaleta = "";
             string szInfo = "";
             string szNazev = "";
@@ -644,7 +644,7 @@ namespace ObdeDor
             {
                 // Finish is action 3. Error 45 asks for confirmation, and on Yes action 4 is sent.
                 // The dialog then closes with OK even if that second call reports an error.
-                nError = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EANSpz(nIDUser, nIDBht, nIDTask, txtSpz.Text, m_szPaleta, 0, 0, 3, ref szInfo, ref szSpz, ref szNazev, ref szPaleta, ref szUnit, ref amount);
+                nError = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EANSpz(nIDUser, nIDBht, nIDTask, txtSpz.Text, m_szPaleta, 0, 0, 3, ref szInfo, ref szCislo, ref szNazev, ref szPaleta, ref szUnit, ref amount);
 
                 if (nError == 45)
                 {
@@ -652,7 +652,7 @@ namespace ObdeDor
                     DialogResult result = MessageBox.Show(cisChyba.GetErrText(nError), "Výdej", btn, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
                     if (result == DialogResult.Yes)
                     {
-                        nError = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EANSpz(nIDUser, nIDBht, nIDTask, txtSpz.Text, m_szPaleta, 0, 0, 4, ref szInfo, ref szSpz, ref szNazev, ref szPaleta, ref szUnit, ref amount);
+                        nError = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EANSpz(nIDUser, nIDBht, nIDTask, txtSpz.Text, m_szPaleta, 0, 0, 4, ref szInfo, ref szCislo, ref szNazev, ref szPaleta, ref szUnit, ref amount);
                         if (nError != 0)
                         {
                             MessageBox.Show(cisChyba.GetErrText(nError));

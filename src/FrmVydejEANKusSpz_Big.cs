@@ -451,7 +451,7 @@ namespace ObdeDor
                 string strCislo = "";
                 string strNazev = "";
                 string strPaleta = "";
-                string strUser = "";
+                string strJednotka = "";
                 int nPocetCelkem = 0;
 
                 // The scanner is disabled while this scan is handled so that a second read cannot
@@ -472,7 +472,7 @@ namespace ObdeDor
                     // Pallet check: quantity 0, step 1, mode 0. On success the service returns the
                     // item details and a suggested count, which is prefilled into txtPocet.
                     lngErr = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EANSpz(nIDUser, nIDBht, nIDTask, txtSpz.Text, e.ScannerCode,0,1,0,
-                        ref strInfo, ref strCislo, ref strNazev, ref strPaleta, ref strUser, ref nPocetCelkem);
+                        ref strInfo, ref strCislo, ref strNazev, ref strPaleta, ref strJednotka, ref nPocetCelkem);
 
                     if (lngErr != 0)
                     {
@@ -487,7 +487,7 @@ namespace ObdeDor
                         lblInfoKos.Text = strInfo;
                         txtCislo.Text = strCislo;
                         txtNazev.Text = strNazev;
-                        txtJednotka.Text = strUser;
+                        txtJednotka.Text = strJednotka;
                         txtPaleta.Text = strPaleta;
                         txtPocet.Text = nPocetCelkem.ToString();
                         txtPocet.Focus();
@@ -508,7 +508,7 @@ namespace ObdeDor
                         // connection.
                         lngErr = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EANSpz(nIDUser, nIDBht, nIDTask, txtSpz.Text,
                             m_szPaleta, Convert.ToInt32(txtPocet.Text.Length > 0 ? txtPocet.Text : "0"), 2, 1,
-                            ref strInfo, ref strCislo, ref strNazev, ref strPaleta, ref strUser, ref nPocetCelkem);
+                            ref strInfo, ref strCislo, ref strNazev, ref strPaleta, ref strJednotka, ref nPocetCelkem);
 
                         // Code 10 asks the operator for approval. Only an explicit Yes resends the
                         // same quantity as step 3, and No is the default button.
@@ -523,7 +523,7 @@ namespace ObdeDor
                                     txtSpz.Text,
                                     m_szPaleta,
                                     Convert.ToInt32(txtPocet.Text.Length > 0 ? txtPocet.Text : "0"), 3, 1, ref strInfo,
-                                    ref strCislo, ref strNazev, ref strPaleta, ref strUser, ref nPocetCelkem);
+                                    ref strCislo, ref strNazev, ref strPaleta, ref strJednotka, ref nPocetCelkem);
                                 if (lngErr != 0)
                                 {
                                     MessageBox.Show(cisChyba.GetErrText(lngErr));
@@ -606,7 +606,7 @@ namespace ObdeDor
             string strCislo = "";
             string strNazev = "";
             string strPaleta = "";
-            string strUser = "";
+            string strJednotka = "";
             int nPocetCelkem = 0;
 
 		    try
@@ -614,7 +614,7 @@ namespace ObdeDor
 		        // Step 0, mode 2 reports the interruption. The dialog closes as Cancel even if the
 		        // service fails or throws.
 		        lngErr = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EANSpz(nIDUser, nIDBht, nIDTask, txtSpz.Text, m_szPaleta, 0, 0,2,
-                    ref strInfo, ref strCislo, ref strNazev, ref strPaleta, ref strUser, ref nPocetCelkem);
+                    ref strInfo, ref strCislo, ref strNazev, ref strPaleta, ref strJednotka, ref nPocetCelkem);
 		        if (lngErr != 0)
 		        {
                     MessageBox.Show(cisChyba.GetErrText(lngErr));
@@ -646,7 +646,7 @@ namespace ObdeDor
 		    string strCislo = "";
 		    string strNazev = "";
 		    string strPaleta = "";
-		    string strUser = "";
+		    string strJednotka = "";
 		    int nPocetCelkem = 0;
 
             try
@@ -654,7 +654,7 @@ namespace ObdeDor
                 // Step 0, mode 3 finishes the issue. Code 45 needs confirmation, and only Yes
                 // sends mode 4.
                 lngErr = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EANSpz(nIDUser, nIDBht, nIDTask, txtSpz.Text, m_szPaleta, 0, 0,3,
-                    ref strInfo, ref strCislo, ref strNazev, ref strPaleta, ref strUser, ref nPocetCelkem); 
+                    ref strInfo, ref strCislo, ref strNazev, ref strPaleta, ref strJednotka, ref nPocetCelkem); 
                 if (lngErr == 45)
                 {
                     var result = MessageBox.Show(cisChyba.GetErrText(lngErr), "Výdej"
@@ -663,7 +663,7 @@ namespace ObdeDor
                     if (result == DialogResult.Yes)
                     {
                         lngErr = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EANSpz(nIDUser, nIDBht, nIDTask, txtSpz.Text, m_szPaleta, 0, 0, 4,
-                        ref strInfo, ref strCislo, ref strNazev, ref strPaleta, ref strUser, ref nPocetCelkem);
+                        ref strInfo, ref strCislo, ref strNazev, ref strPaleta, ref strJednotka, ref nPocetCelkem);
                         if (lngErr != 0)
                         {
                             MessageBox.Show(cisChyba.GetErrText(lngErr));

@@ -266,9 +266,9 @@ namespace ObdeDor
             try
             {
                 int nRet = 999;
-                string objektText = ""; string objektair = ""; string operAir = "";
-                string mnozstvi_order = ""; string poznamka = ""; string nazev_dilce = ""; string nazev_order = "";
-                int nPocetKontroly = 0; int nSpz = 0; int nIDTaskOut = 0;
+                string szInfo = ""; string szJednotka = ""; string szZbozi = "";
+                string szText = ""; string szNazev = ""; string szPozice = ""; string szPaleta = "";
+                int nPocet = 0; int nIDRadek = 0; int nIDTaskOut = 0;
                 try
                 {
                     _scanner.DisableBar();
@@ -280,9 +280,9 @@ namespace ObdeDor
                     {
                         nRet = eanKusWS.WebServicesEAN.BHT_Vyskl_EAN(nIDUser, nIDBht,
                                                              m_nIDTask, 0, m_szCarKod, 0, 5, 1,
-                                                             ref objektText, ref nSpz, ref nazev_order,
-                                                             ref nazev_dilce, ref operAir, ref poznamka, ref mnozstvi_order,
-                                                             ref objektair, ref nPocetKontroly, ref nIDTaskOut);
+                                                             ref szInfo, ref nIDRadek, ref szPaleta,
+                                                             ref szPozice, ref szZbozi, ref szNazev, ref szText,
+                                                             ref szJednotka, ref nPocet, ref nIDTaskOut);
                         // Non-zero result: the error text comes from CisChyba and the form is
                         // cleared for a new scan.
                         if (nRet != 0)
@@ -299,8 +299,8 @@ namespace ObdeDor
                     {
                         nRet = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EAN(nIDUser, nIDBht,
                                                                      m_nIDTask, m_szCarKod, 0, 4, 1,
-                                                                     ref objektText, ref operAir, ref poznamka,
-                                                                     ref mnozstvi_order, ref objektair,
+                                                                     ref szInfo, ref szZbozi, ref szNazev,
+                                                                     ref szText, ref szJednotka,
                                                                      ref nIDTaskOut);
                         if (nRet != 0)
                         {

@@ -271,7 +271,7 @@ namespace ObdeDor
                 int nErr;
                 string szPopis, szSynchro, szRadek;
                 string szInfo;
-                int nPotvrzeni, nCisEAN, nPocetZaplneno;
+                int nPotvrzeni, nCislo, nIDTaskOut;
 
                 try
                 {
@@ -284,14 +284,11 @@ namespace ObdeDor
                         szSynchro = "";
                         szRadek = "";
                         szInfo = "";
-                        szPopis = "";
-                        szRadek = "";
-                        szInfo = "";
-                        nCisEAN = 0;
-                        nPocetZaplneno = 0;
+                        nCislo = 0;
+                        nIDTaskOut = 0;
                         nPotvrzeni = 0;
 
-                        nErr = eanKusWS.WebServicesEAN.BHT_Vyskl_EAN(nIDUser, nIDBht, m_nIDTask, 0, m_szCarKod, 0, 5, 1, ref szPopis, ref nPotvrzeni, ref szSynchro, ref szRadek, ref szRadek, ref szRadek, ref szRadek, ref szInfo, ref nCisEAN, ref nPocetZaplneno);
+                        nErr = eanKusWS.WebServicesEAN.BHT_Vyskl_EAN(nIDUser, nIDBht, m_nIDTask, 0, m_szCarKod, 0, 5, 1, ref szPopis, ref nPotvrzeni, ref szSynchro, ref szRadek, ref szRadek, ref szRadek, ref szRadek, ref szInfo, ref nCislo, ref nIDTaskOut);
                         if (nErr != 0)
                         {
                             MessageBox.Show(cisChyba.GetErrText(nErr));
@@ -301,7 +298,7 @@ namespace ObdeDor
                         {
                             this.txtVydejka.Text = m_szCarKod;
                             this.txtVydejka.Focus();
-                            this.CallVyskladneni(nPocetZaplneno);
+                            this.CallVyskladneni(nIDTaskOut);
                         }
                     }
                     else
@@ -311,10 +308,8 @@ namespace ObdeDor
                         szSynchro = "";
                         szRadek = "";
                         szInfo = "";
-                        szPopis = "";
-                        szRadek = "";
-                        nCisEAN = 0;
-                        nErr = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EANSpz(nIDUser, nIDBht, m_nIDTask, "", m_szCarKod, 0, 4, 1, ref szPopis, ref szSynchro, ref szRadek, ref szRadek, ref szRadek, ref nCisEAN);
+                        nCislo = 0;
+                        nErr = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EANSpz(nIDUser, nIDBht, m_nIDTask, "", m_szCarKod, 0, 4, 1, ref szPopis, ref szSynchro, ref szRadek, ref szRadek, ref szRadek, ref nCislo);
                         if (nErr != 0)
                         {
                             MessageBox.Show(cisChyba.GetErrText(nErr));
@@ -324,7 +319,7 @@ namespace ObdeDor
                         {
                             this.txtVydejka.Text = m_szCarKod;
                             this.txtVydejka.Focus();
-                            this.CallVydejkaSpz(nCisEAN);
+                            this.CallVydejkaSpz(nCislo);
                         }
                     }
 
