@@ -589,10 +589,8 @@ namespace ObdeDor
 			catch(Exception exc)
 			{
 				MessageBox.Show(exc.Message);
-				MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-				DialogResult dialogResult;
-				dialogResult = MessageBox.Show("Není signál. Nelze zpracovat požadavek.",
-					"CHYBA SPOJENÍ",messageBoxButtons , MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
+				MessageBox.Show("Není signál. Nelze zpracovat požadavek.",
+					"CHYBA SPOJENÍ",MessageBoxButtons.OK , MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
 			}
 		}
 
@@ -766,10 +764,8 @@ namespace ObdeDor
 			catch(Exception exc)
 			{
 				MessageBox.Show(exc.Message);
-				MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-				DialogResult dialogResult;
-				dialogResult = MessageBox.Show("Nelze otevřít dialog, protože není signál!!",
-					"CHYBA SPOJENÍ",messageBoxButtons , MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
+				MessageBox.Show("Nelze otevřít dialog, protože není signál!!",
+					"CHYBA SPOJENÍ",MessageBoxButtons.OK , MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
 				this.Close();
 			}		
 		}
@@ -793,10 +789,8 @@ namespace ObdeDor
             catch (Exception exc)
             {
                 MessageBox.Show(exc.Message);
-                MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                DialogResult dialogResult;
-                dialogResult = MessageBox.Show("Není signál. Nelze zpracovat požadavek.",
-                    "CHYBA SPOJENÍ", messageBoxButtons, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
+                MessageBox.Show("Není signál. Nelze zpracovat požadavek.",
+                    "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
             }
             finally
             {

@@ -745,10 +745,8 @@ namespace ObdeDor
             {
                 MessageBox.Show(err.Message);
 
-                DialogResult result;
-                MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                result = MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ",
-                    messageBoxButtons, MessageBoxIcon.Warning,
+                MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ",
+                    MessageBoxButtons.OK, MessageBoxIcon.Warning,
                     MessageBoxDefaultButton.Button2);
             }
         }
@@ -794,10 +792,8 @@ namespace ObdeDor
 			{
                 MessageBox.Show(err.Message);
 
-				DialogResult result;
-				MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-				result = MessageBox.Show("Nelze otevřít dialog, protože není signál!!", "CHYBA SPOJENÍ",
-					messageBoxButtons, MessageBoxIcon.Warning,
+				MessageBox.Show("Nelze otevřít dialog, protože není signál!!", "CHYBA SPOJENÍ",
+					MessageBoxButtons.OK, MessageBoxIcon.Warning,
 					MessageBoxDefaultButton.Button2);
 				this.Close();
 			}
@@ -829,10 +825,8 @@ namespace ObdeDor
             {
                 MessageBox.Show(err.Message);
 
-                DialogResult result;
-                MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                result = MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ",
-                    messageBoxButtons, MessageBoxIcon.Warning,
+                MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ",
+                    MessageBoxButtons.OK, MessageBoxIcon.Warning,
                     MessageBoxDefaultButton.Button2);
             }
             finally

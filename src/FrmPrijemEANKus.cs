@@ -524,7 +524,6 @@ namespace ObdeDor
 
 
             DialogResult dlgRes;
-            MessageBoxButtons msgButtons;
             try
             {
                 volaniWS = 0;
@@ -691,9 +690,8 @@ namespace ObdeDor
                                     if (volaniWS == 3)//pokud už je zboží načtené, zeptá se na další zadání
                                     {
                                         _scanner.ErrorBeep();
-                                        msgButtons = MessageBoxButtons.YesNo ;
                                         dlgRes = MessageBox.Show(cisChyba.GetErrText(volaniWS), "Kontrola příjmu EAN"
-                                                                                                    , msgButtons
+                                                                                                    , MessageBoxButtons.YesNo
                                                                                                     , MessageBoxIcon.Exclamation
                                                                                                     , MessageBoxDefaultButton.Button2) ;
                                         if (dlgRes == DialogResult.Yes)
@@ -740,10 +738,9 @@ namespace ObdeDor
             catch (Exception exc)
             {
                 MessageBox.Show(exc.Message);
-                msgButtons = MessageBoxButtons.OK;
                 // Every exception here is reported as lost signal, even one raised locally before
                 // any call was made.
-                dlgRes = MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ", msgButtons, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
+                MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
             }
         }
 
@@ -1162,8 +1159,6 @@ namespace ObdeDor
             double retSQLDouble;
             string retSQL1, retSQL2;
             int retSQLInt2;
-            DialogResult dlgRes;
-            MessageBoxButtons msgButtons;
 
             try
             {
@@ -1252,8 +1247,7 @@ namespace ObdeDor
             {
                 // A non-numeric count or a failed call both end here and are shown as lost signal.
                 MessageBox.Show(exc.Message);
-                msgButtons = MessageBoxButtons.OK;
-                dlgRes = MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ", msgButtons, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
+                MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
             }
         }
 		#endregion

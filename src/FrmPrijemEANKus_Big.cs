@@ -659,8 +659,7 @@ namespace ObdeDor
                                     {
                                         _scanner.ErrorBeep();
 
-                                        MessageBoxButtons butUkoncetPrijem = MessageBoxButtons.YesNo;
-                                        DialogResult diaVysledek = MessageBox.Show(m_cisChyba.GetErrText(Result), "Kontrola příjmu EAN", butUkoncetPrijem, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
+                                        DialogResult diaVysledek = MessageBox.Show(m_cisChyba.GetErrText(Result), "Kontrola příjmu EAN", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
 
                                         if (diaVysledek == DialogResult.Yes)
                                         {
@@ -711,8 +710,7 @@ namespace ObdeDor
             {
                 MessageBox.Show(es.Message);
 
-                MessageBoxButtons butOK = MessageBoxButtons.OK;
-                DialogResult diaSpojení = MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ", butOK, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+                MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ", MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button2);
             }
 
         }
@@ -987,8 +985,7 @@ namespace ObdeDor
             {
                 MessageBox.Show(es.Message);
 
-                MessageBoxButtons butOK = MessageBoxButtons.OK;
-                DialogResult diaSpojení = MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ", butOK, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+                MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ", MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button2);
             }
 
         }

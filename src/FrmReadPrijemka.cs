@@ -284,9 +284,7 @@ namespace ObdeDor
 			catch(System.Exception err)
 			{
 				MessageBox.Show(err.Message);
-				DialogResult result;
-				MessageBoxButtons messageButton = MessageBoxButtons.OK;
-				result = MessageBox.Show("Nelze otevřít dialog, protože není signál!!", "CHYBA SPOJENÍ", messageButton,
+				MessageBox.Show("Nelze otevřít dialog, protože není signál!!", "CHYBA SPOJENÍ", MessageBoxButtons.OK,
 					MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
 				this.Close();
 			}
@@ -375,9 +373,7 @@ namespace ObdeDor
             catch (System.Exception ex)
             {
                 MessageBox.Show(ex.Message);
-                DialogResult result;
-                MessageBoxButtons messageButton = MessageBoxButtons.OK;
-                result = MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ", messageButton,
+                MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ", MessageBoxButtons.OK,
                     MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
             }
             finally 

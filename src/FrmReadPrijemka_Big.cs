@@ -199,12 +199,10 @@ namespace ObdeDor
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
-                System.Windows.Forms.DialogResult result1;
-                System.Windows.Forms.MessageBoxButtons buttons = MessageBoxButtons.OK;
 
-                result1 = System.Windows.Forms.MessageBox.Show("Nelze otevřít dialog, protože není signál!!",
+                System.Windows.Forms.MessageBox.Show("Nelze otevřít dialog, protože není signál!!",
                                                                  "CHYBA SPOJENÍ",
-                                                                 buttons,
+                                                                 MessageBoxButtons.OK,
                                                                  System.Windows.Forms.MessageBoxIcon.Warning,
                                                                  MessageBoxDefaultButton.Button2);
 
@@ -296,12 +294,10 @@ namespace ObdeDor
                 // Every exception, whatever its cause, is also reported as a lost signal after its
                 // own message is shown.
                 MessageBox.Show(ex.Message);
-                System.Windows.Forms.DialogResult result1;
-                System.Windows.Forms.MessageBoxButtons buttons = MessageBoxButtons.OK;
 
-                result1 = System.Windows.Forms.MessageBox.Show("Není signál. Nelze zpracovat požadavek.",
+                System.Windows.Forms.MessageBox.Show("Není signál. Nelze zpracovat požadavek.",
                                                                  "CHYBA SPOJENÍ",
-                                                                 buttons,
+                                                                 MessageBoxButtons.OK,
                                                                  System.Windows.Forms.MessageBoxIcon.Warning,
                                                                  MessageBoxDefaultButton.Button2);
             }

@@ -515,8 +515,7 @@ namespace ObdeDor
                             // is No.
                             if (nError == 10)
                             {
-                                MessageBoxButtons btn = MessageBoxButtons.YesNo;
-                                DialogResult result = MessageBox.Show(cisChyba.GetErrText(nError), "Kotrola výdejky", btn, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
+                                DialogResult result = MessageBox.Show(cisChyba.GetErrText(nError), "Kotrola výdejky", MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
                                 if (result == DialogResult.Yes)
                                 {
                                     nError = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EANSpz(nIDUser, nIDBht, nIDTask, txtSpz.Text, m_szPaleta, Convert.ToInt32(txtPocet.Text), 3, 1, ref szInfo, ref szCislo, ref szNazev, ref szPaleta, ref szUnit, ref nPocet);
@@ -571,8 +570,7 @@ namespace ObdeDor
 					// Any exception, including bad text in txtPocet reaching Convert.ToInt32, is
 					// reported as a lost signal after its own message.
 					MessageBox.Show(ex.Message);
-					MessageBoxButtons btn = MessageBoxButtons.OK;
-					DialogResult result = MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ", btn, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
+					MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
 				}
             }
             finally
@@ -648,8 +646,7 @@ namespace ObdeDor
 
                 if (nError == 45)
                 {
-                    MessageBoxButtons btn = MessageBoxButtons.YesNo;
-                    DialogResult result = MessageBox.Show(cisChyba.GetErrText(nError), "Výdej", btn, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
+                    DialogResult result = MessageBox.Show(cisChyba.GetErrText(nError), "Výdej", MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
                     if (result == DialogResult.Yes)
                     {
                         nError = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EANSpz(nIDUser, nIDBht, nIDTask, txtSpz.Text, m_szPaleta, 0, 0, 4, ref szInfo, ref szCislo, ref szNazev, ref szPaleta, ref szUnit, ref amount);
@@ -675,8 +672,7 @@ namespace ObdeDor
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
-                MessageBoxButtons btn = MessageBoxButtons.OK;
-                DialogResult result = MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ", btn, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
+                MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
             }
         }
 

@@ -572,9 +572,8 @@ namespace ObdeDor
                 // The actual exception text is shown first, followed by a generic no-signal
                 // warning whatever the cause was.
                 MessageBox.Show(ex.Message);
-                MessageBoxButtons buttons = MessageBoxButtons.OK;
-                DialogResult result = MessageBox.Show("Není signál. Nelze zpracovat požadavek."
-                    , "CHYBA SPOJENÍ", buttons, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
+                MessageBox.Show("Není signál. Nelze zpracovat požadavek."
+                    , "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
                 
             }
             finally
@@ -687,9 +686,8 @@ namespace ObdeDor
 			catch (Exception ex)
 			{
                 MessageBox.Show(ex.Message);
-                MessageBoxButtons buttons = MessageBoxButtons.OK;
-                DialogResult result = MessageBox.Show("Není signál. Nelze zpracovat požadavek."
-                    , "CHYBA SPOJENÍ", buttons, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
+                MessageBox.Show("Není signál. Nelze zpracovat požadavek."
+                    , "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
 			}
 			
 		}

@@ -516,8 +516,7 @@ public class FrmVydejKos : System.Windows.Forms.Form
       // Any exception, including a bad quantity conversion, is reported as a lost connection after
       // showing its own message.
       MessageBox.Show(ex.Message);
-      DialogResult dr;
-      dr = MessageBox.Show(@"Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ",
+      MessageBox.Show(@"Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ",
         MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
       }
     finally
@@ -663,8 +662,7 @@ public class FrmVydejKos : System.Windows.Forms.Form
     catch (System.Exception ex)
     {
       MessageBox.Show(ex.Message);
-      DialogResult dr;
-      dr = MessageBox.Show(@"Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ",
+      MessageBox.Show(@"Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ",
         MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
       }
     }

@@ -253,8 +253,7 @@ public class FrmVydejKosKont : System.Windows.Forms.Form
     catch (System.Exception ex)
       {
       MessageBox.Show(ex.Message);
-      DialogResult dr;
-      dr = MessageBox.Show(@"Nelze otevřít dialog, protože není signál!!", "CHYBA SPOJENÍ",
+      MessageBox.Show(@"Nelze otevřít dialog, protože není signál!!", "CHYBA SPOJENÍ",
         MessageBoxButtons.OK,
         MessageBoxIcon.Exclamation,
         MessageBoxDefaultButton.Button2);
@@ -366,8 +365,7 @@ public class FrmVydejKosKont : System.Windows.Forms.Form
     catch (System.Exception ex)
       {
       MessageBox.Show(ex.Message);
-      DialogResult dr;
-      dr = MessageBox.Show(@"Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ",
+      MessageBox.Show(@"Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ",
         MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
 
       }

@@ -244,8 +244,7 @@ namespace ObdeDor
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
-                MessageBoxButtons BSPMesg = MessageBoxButtons.OK;
-                DialogResult Dresult_BSP = MessageBox.Show("Nelze otevřít dialog, protože není signál!!", "CHYBA SPOJENÍ", BSPMesg, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
+                MessageBox.Show("Nelze otevřít dialog, protože není signál!!", "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
                 this.Close();
             }
         }
@@ -318,8 +317,7 @@ namespace ObdeDor
                     // An exception from the call shows its message and then a no-signal box; the
                     // form stays open.
                     MessageBox.Show(ex.Message);
-                    MessageBoxButtons BSPMesg = MessageBoxButtons.OK;
-                    DialogResult Dresult_BSP = MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ", BSPMesg, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
+                    MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
                 }
             }
             finally

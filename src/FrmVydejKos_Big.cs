@@ -449,10 +449,9 @@ namespace ObdeDor
 						// booked and focus stays on the quantity.
 						if (nRetVal == 10 )
 						{
-							MessageBoxButtons btnBtn = MessageBoxButtons.YesNo;
 							// The second button (No) is the default, so pressing Enter does not
 							// confirm.
-							DialogResult dlg = MessageBox.Show(cisChyba.GetErrText(nRetVal),"Kotrola výdejky", btnBtn, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button2 );
+							DialogResult dlg = MessageBox.Show(cisChyba.GetErrText(nRetVal),"Kotrola výdejky", MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button2 );
 							if (dlg == DialogResult.Yes)
 							{
 								nRetVal = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EAN(nIDUser, nIDBht, nIDTask, m_szCarKod, System.Convert.ToInt32(txtPocet.Text.Length>0 ? txtPocet.Text : "0"), 3, 1, ref szInfo, ref szCislo, ref szNazev, ref szText, ref szJednotka, ref nCislo);
@@ -500,8 +499,7 @@ namespace ObdeDor
 			catch(System.Exception objEx)
 			{
 				System.Windows.Forms.MessageBox.Show(objEx.Message);
-				MessageBoxButtons btnBtns = System.Windows.Forms.MessageBoxButtons.OK;
-				DialogResult dlgs = System.Windows.Forms.MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ", btnBtns, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+				System.Windows.Forms.MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ", MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button2);
 			}
 			finally
 			{
@@ -572,8 +570,7 @@ namespace ObdeDor
 			nRetVal = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EAN(nIDUser, nIDBht, nIDTask, m_szCarKod, 0, 0, 3, ref szInfo, ref szCislo, ref szNazev, ref szText, ref szJednotka, ref nCislo);
 			if ( nRetVal == 45)
 			{
-				MessageBoxButtons btnBtn = MessageBoxButtons.YesNo;
-				DialogResult dlg = MessageBox.Show(cisChyba.GetErrText(nRetVal),"Výdej", btnBtn, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button2 );
+				DialogResult dlg = MessageBox.Show(cisChyba.GetErrText(nRetVal),"Výdej", MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button2 );
 				if (dlg == DialogResult.Yes)
 				{
 					nRetVal = eanKusWS.WebServicesEAN.BHT_Kont_Vyd_EAN(nIDUser, nIDBht, nIDTask, m_szCarKod, 0, 0, 4, ref szInfo, ref szCislo, ref szNazev, ref szText, ref szJednotka, ref nCislo);
@@ -602,8 +599,7 @@ namespace ObdeDor
 		catch(System.Exception exp)
 		{
 			System.Windows.Forms.MessageBox.Show(exp.Message);
-			MessageBoxButtons btnBtns = System.Windows.Forms.MessageBoxButtons.OK;
-				DialogResult dlgs = System.Windows.Forms.MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ", btnBtns, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button2);				
+				System.Windows.Forms.MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ", MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button2);				
 		}
 	}
 

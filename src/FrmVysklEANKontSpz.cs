@@ -250,8 +250,7 @@ namespace ObdeDor
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
-                MessageBoxButtons BSPMesg = MessageBoxButtons.OK;
-                DialogResult Dresult_BSP = MessageBox.Show("Nelze otevřít dialog, protože není signál!!", "CHYBA SPOJENÍ", BSPMesg, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
+                MessageBox.Show("Nelze otevřít dialog, protože není signál!!", "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
                 this.Close();
             }
         }
@@ -330,8 +329,7 @@ namespace ObdeDor
                     // message and then a generic no-signal box; the form stays open for another
                     // scan.
                     MessageBox.Show(ex.Message);
-                    MessageBoxButtons BSPMesg = MessageBoxButtons.OK;
-                    DialogResult Dresult_BSP = MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ", BSPMesg, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
+                    MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
                 }
             }
             finally

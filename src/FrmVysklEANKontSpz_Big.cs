@@ -251,8 +251,7 @@ namespace ObdeDor
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
-                MessageBoxButtons btns = MessageBoxButtons.OK;
-                DialogResult res = MessageBox.Show("Nelze otevřít dialog, protože není signál!!", "CHYBA SPOJENÍ", btns, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
+                MessageBox.Show("Nelze otevřít dialog, protože není signál!!", "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
                 this.Close();
             }
         }
@@ -327,8 +326,7 @@ namespace ObdeDor
                 catch (Exception ex)
                 {
                     MessageBox.Show(ex.Message);
-                    MessageBoxButtons btns = MessageBoxButtons.OK;
-                    DialogResult res = MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ", btns, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
+                    MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
                     return;
                 }
             }

@@ -505,8 +505,6 @@ namespace ObdeDor
       string szZbozi; string szNazev; string szJednotka;
       int nPocet;
       int nTypZbozi;
-      DialogResult dResult;
-      MessageBoxButtons buttons = MessageBoxButtons.OK;
       try
       {
 
@@ -556,8 +554,8 @@ namespace ObdeDor
       catch (Exception ex)
       {
         MessageBox.Show(ex.Message);
-        dResult = MessageBox.Show("Není signál. Nelze zpracovat požadavek.",
-                                  "CHYBA SPOJENÍ", buttons, MessageBoxIcon.Warning,
+        MessageBox.Show("Není signál. Nelze zpracovat požadavek.",
+                                  "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Warning,
           MessageBoxDefaultButton.Button2);
       }
     }
@@ -576,10 +574,8 @@ namespace ObdeDor
       catch (Exception ex)
       {
         MessageBox.Show(ex.Message);
-        DialogResult dResult;
-        MessageBoxButtons buttons = MessageBoxButtons.OK;
-        dResult = MessageBox.Show("Není signál. Nelze zpracovat požadavek.",
-                                 "CHYBA SPOJENÍ", buttons, MessageBoxIcon.Warning,
+        MessageBox.Show("Není signál. Nelze zpracovat požadavek.",
+                                 "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Warning,
                                  MessageBoxDefaultButton.Button2);
       }
       finally
@@ -600,8 +596,6 @@ namespace ObdeDor
       string szZbozi; string szNazev; string szJednotka;
       int nPocet;
       int nTypZbozi;
-      DialogResult dResult;
-      MessageBoxButtons buttons = MessageBoxButtons.OK;
 
       try
       {
@@ -667,8 +661,8 @@ namespace ObdeDor
       catch (Exception ex)
       {
         MessageBox.Show(ex.Message);
-        dResult = MessageBox.Show("Není signál. Nelze zpracovat požadavek.",
-                                  "CHYBA SPOJENÍ", buttons, MessageBoxIcon.Warning,
+        MessageBox.Show("Není signál. Nelze zpracovat požadavek.",
+                                  "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Warning,
           MessageBoxDefaultButton.Button2);
       }
     }
@@ -710,10 +704,8 @@ namespace ObdeDor
       catch (Exception ex)
       {
         MessageBox.Show(ex.Message);
-        DialogResult dResult;
-        MessageBoxButtons buttons = MessageBoxButtons.OK;
-        dResult = MessageBox.Show("Není signál. Nelze zpracovat požadavek.",
-                                  "CHYBA SPOJENÍ", buttons, MessageBoxIcon.Warning,
+        MessageBox.Show("Není signál. Nelze zpracovat požadavek.",
+                                  "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Warning,
           MessageBoxDefaultButton.Button2);
       }
     }
@@ -754,10 +746,8 @@ namespace ObdeDor
       catch (Exception ex)
       {
         MessageBox.Show(ex.Message);
-        DialogResult dResult;
-        MessageBoxButtons buttons = MessageBoxButtons.OK;
-        dResult = MessageBox.Show("Není signál. Nelze zpracovat požadavek.",
-                                  "CHYBA SPOJENÍ", buttons, MessageBoxIcon.Warning,
+        MessageBox.Show("Není signál. Nelze zpracovat požadavek.",
+                                  "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Warning,
           MessageBoxDefaultButton.Button2);
       }
       DialogResult = DialogResult.Cancel;
@@ -775,8 +765,6 @@ namespace ObdeDor
       string szZbozi; string szNazev; string szJednotka;
       int nPocet;
       int nTypZbozi;
-      DialogResult dResult;
-      MessageBoxButtons buttons = MessageBoxButtons.OK;
       try
       {
 
@@ -844,8 +832,8 @@ namespace ObdeDor
       catch (Exception ex)
       {
         MessageBox.Show(ex.Message);
-        dResult = MessageBox.Show("Není signál. Nelze zpracovat požadavek.",
-                                  "CHYBA SPOJENÍ", buttons, MessageBoxIcon.Warning,
+        MessageBox.Show("Není signál. Nelze zpracovat požadavek.",
+                                  "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Warning,
           MessageBoxDefaultButton.Button2);
       }
     }
@@ -889,10 +877,8 @@ namespace ObdeDor
       catch (Exception ex)
       {
         MessageBox.Show(ex.Message);
-        DialogResult dResult;
-        MessageBoxButtons buttons = MessageBoxButtons.OK;
-        dResult = MessageBox.Show("Není signál. Nelze zpracovat požadavek.",
-                                  "CHYBA SPOJENÍ", buttons, MessageBoxIcon.Warning,
+        MessageBox.Show("Není signál. Nelze zpracovat požadavek.",
+                                  "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Warning,
           MessageBoxDefaultButton.Button2);
       }
     }
