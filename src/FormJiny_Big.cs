@@ -151,8 +151,7 @@ namespace ObdeDor
             FullScreen.StartFullScreen(this);
             // After switching to full screen the form is made 20 pixels shorter than the size full
             // screen left it at.
-            Size ptDim = new Size(Size.Width, Size.Height - 20);
-            this.Size = ptDim;
+            this.Size = new Size(Size.Width, Size.Height - 20);
         }
 
     }

@@ -773,8 +773,7 @@ namespace ObdeDor
 		private void NastavVelikostFormulare()
 		{
 			NERO.WindowsCE.Interop.FullScreen.StartFullScreen(this);
-			Size rozliseni = new Size(this.Size.Width,this.Size.Height-20);
-            this.Size = rozliseni;
+			this.Size = new Size(this.Size.Width,this.Size.Height-20);
         }
 
         #region Scanner events

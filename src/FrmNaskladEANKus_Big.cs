@@ -806,8 +806,7 @@ namespace ObdeDor
         private void NastavVelikostFormulare()
         {
             NERO.WindowsCE.Interop.FullScreen.StartFullScreen(this);
-            Size sizeFrm = new Size(this.Size.Width, this.Size.Height - 20);
-            this.Size = sizeFrm;
+            this.Size = new Size(this.Size.Width, this.Size.Height - 20);
         }
 
         /// <summary>

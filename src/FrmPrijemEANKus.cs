@@ -468,8 +468,7 @@ namespace ObdeDor
 			FullScreen.StartFullScreen( this );
 			
 			// menší výška o 20px kvůli Mb, aby nevznikl scroll
-			Size velikostPlochy = new Size(this.Size.Width, this.Size.Height - 20); 
-			this.Size = velikostPlochy;
+			this.Size = new Size(this.Size.Width, this.Size.Height - 20);
 		}
 
 		#endregion

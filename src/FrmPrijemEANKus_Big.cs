@@ -529,8 +529,7 @@ namespace ObdeDor
             FullScreen.StartFullScreen(this);
             // The height is 20 pixels less than the full-screen size. For example, 480 becomes
             // 460.
-            Size pom = new Size(this.Size.Width, this.Size.Height - 20);
-            this.Size = pom;
+            this.Size = new Size(this.Size.Width, this.Size.Height - 20);
         }
         private void _scanner_Done(object sender, ActionReadScannerCodeEventArgs e)
         {

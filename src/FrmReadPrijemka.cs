@@ -300,8 +300,7 @@ namespace ObdeDor
             NERO.WindowsCE.Interop.FullScreen.StartFullScreen(this);
             // Full-screen mode makes the form 20 pixels taller than the visible area, so 20 is
             // subtracted. For example, a height of 320 becomes 300.
-            Size newSize = new System.Drawing.Size(this.Size.Width, this.Size.Height - 20);
-			this.Size = newSize;
+            this.Size = new System.Drawing.Size(this.Size.Width, this.Size.Height - 20);
 		}
 
 		#endregion

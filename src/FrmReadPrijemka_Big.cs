@@ -216,8 +216,7 @@ namespace ObdeDor
 
             // The form is made 20 pixels shorter than its full-screen size; for example, a height
             // of 425 becomes 405.
-            System.Drawing.Size velikostFormualare = new System.Drawing.Size(this.Size.Width, this.Size.Height - 20);
-            this.Size = velikostFormualare;
+            this.Size = new System.Drawing.Size(this.Size.Width, this.Size.Height - 20);
         }
 
         private void _scanner_Done(object sender, ActionReadScannerCodeEventArgs e)

@@ -439,8 +439,7 @@ namespace ObdeDor
         private void NastavVelikostFormulare()
         {
             FullScreen.StartFullScreen(this);
-            Size ptDim = new Size(Size.Width, Size.Height - 20);
-            this.Size = ptDim;
+            this.Size = new Size(Size.Width, Size.Height - 20);
         }
 
         #region scanner

@@ -438,8 +438,7 @@ namespace ObdeDor
 		    FullScreen.StartFullScreen(this);
 
             // Takes 20 pixels off the height after the switch to full screen.
-            Size tmpsizec = new Size(this.Size.Width, this.Size.Height - 20);
-            this.Size = tmpsizec;
+            this.Size = new Size(this.Size.Width, this.Size.Height - 20);
         }
 		
         private void _scanner_Done(object sender, ActionReadScannerCodeEventArgs e)

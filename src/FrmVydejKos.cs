@@ -359,8 +359,7 @@ public class FrmVydejKos : System.Windows.Forms.Form
     {
     FullScreen.StartFullScreen(this);
     // Shrinks the full-screen window by 20 pixels in height after going full screen.
-    Size size = new Size(this.Size.Width, this.Size.Height -20);
-    this.Size = size; 
+    this.Size = new Size(this.Size.Width, this.Size.Height -20);
     }
 
   /// <summary>

@@ -267,8 +267,7 @@ public class FrmVydejKosKont : System.Windows.Forms.Form
   private void NastavVelikostFormulare()
     {
     FullScreen.StartFullScreen(this);
-    Size size = new Size(this.Size.Width, this.Size.Height -20);
-    this.Size = size; 
+    this.Size = new Size(this.Size.Width, this.Size.Height -20);
     }
 
   /// <summary>

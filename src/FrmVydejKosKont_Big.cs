@@ -253,8 +253,7 @@ namespace ObdeDor
             // Nastavení celé obrazovky
             FullScreen.StartFullScreen(this);
             // Zmenší se velikost o výšku systrey !!!
-            Size size = new System.Drawing.Size(this.Size.Width, this.Size.Height - 20);
-            this.Size = size;
+            this.Size = new System.Drawing.Size(this.Size.Width, this.Size.Height - 20);
         }
         /// <summary>
         /// The bar is disabled during the service call and the finally block re-enables it on every

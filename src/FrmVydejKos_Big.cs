@@ -392,8 +392,7 @@ namespace ObdeDor
 			NERO.WindowsCE.Interop.FullScreen.StartFullScreen(this);
 			// The window is made 20 pixels shorter than full screen after switching to full
 			// screen.
-			System.Drawing.Size newSize = new System.Drawing.Size(this.Size.Width, this.Size.Height - 20);
-			this.Size = newSize;
+			this.Size = new System.Drawing.Size(this.Size.Width, this.Size.Height - 20);
 		}
 
 		string m_szEANZbozi;

@@ -259,8 +259,7 @@ namespace ObdeDor
             // Nastavení celé obrazovky
             FullScreen.StartFullScreen(this);
             // Zmenší se velikost o výšku systrey !!!
-            Size size = new System.Drawing.Size(this.Size.Width, this.Size.Height - 20);
-            this.Size = size;
+            this.Size = new System.Drawing.Size(this.Size.Width, this.Size.Height - 20);
         }
         /// <summary>
         /// Handles one scan. The bar is disabled while the service call runs and always re-enabled

@@ -259,8 +259,7 @@ namespace ObdeDor
         private void NastavVelikostFormulare()
         {
             NERO.WindowsCE.Interop.FullScreen.StartFullScreen(this);
-            System.Drawing.Size size = new System.Drawing.Size(this.Size.Width, this.Size.Height - 20);
-            this.Size = size;
+            this.Size = new System.Drawing.Size(this.Size.Width, this.Size.Height - 20);
         }
 
         void _scanner_Done(object sender, Scanner.InterfaceDevice.ActionReadScannerCodeEventArgs e)

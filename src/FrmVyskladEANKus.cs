@@ -68,8 +68,7 @@ namespace ObdeDor
         private void NastavVelikostFormulare()
         {
             FullScreen.StartFullScreen(this);
-            Size oSize = new Size(this.Size.Width, this.Size.Height - 20);
-            this.Size = oSize;
+            this.Size = new Size(this.Size.Width, this.Size.Height - 20);
         }
 
         /// <summary>

@@ -493,8 +493,7 @@ namespace ObdeDor
     {
       FullScreen.StartFullScreen(this);
       // Takes 20 pixels off the full-screen height after StartFullScreen.
-      Size s = new System.Drawing.Size(this.Size.Width, this.Size.Height - 20);
-      this.Size = s;
+      this.Size = new System.Drawing.Size(this.Size.Width, this.Size.Height - 20);
     }
     //---------------------------------------------------------------------
     private void CtiZbozi()
