@@ -347,10 +347,10 @@ namespace ObdeDor
 			{
 				Button b = (Button)sender;
 				if( b == this.butStorno ) 
-					keyAscii = (char)'0';
+					keyAscii = '0';
 				else
 					if( b == this.butPrerusit ) 
-					keyAscii = (char)'1';
+					keyAscii = '1';
 			}
 				//správně nastavení následujícího textveldu po stisku klávesy ENTER 
 			else if(sender.GetType() == typeof(System.Windows.Forms.TextBox))

@@ -214,11 +214,11 @@ namespace ObdeDor
 				if (cText == 13 && sender.GetType()==typeof(System.Windows.Forms.Button))
 				{
 					if (((System.Windows.Forms.Button)sender)==this.butPrerusit)
-						cText = (char)49;//1
+						cText = '1';
 					else if (((System.Windows.Forms.Button)sender)==this.butStorno)
-						cText = (char)48;//0
+						cText = '0';
 					else if (((System.Windows.Forms.Button)sender)==this.butUlozit)
-						cText = (char)50;//2
+						cText = '2';
 				}
 				else if (sender.GetType()==typeof(System.Windows.Forms.TextBox))
 				{
@@ -273,19 +273,19 @@ namespace ObdeDor
 		/// </summary>
 		public void SetKey(char cText, System.Windows.Forms.KeyPressEventArgs e)
 		{
-			if (cText == 48 ) //0
+			if (cText == '0' )
 			{
 				butStorno.Focus();
 				this.butStorno_Click(this.butStorno, e);
 				e.Handled = true;
 			}
-			else if (cText == 49 ) //1
+			else if (cText == '1' )
 			{
 				butPrerusit.Focus();
 				this.butPrerusit_Click(this.butPrerusit, e);
 				e.Handled = true;
 			}
-			else if (cText == 50 ) //2
+			else if (cText == '2' )
 			{
 				butUlozit.Focus();
 				this.butUlozit_Click(this.butUlozit, e);
