@@ -280,23 +280,23 @@ namespace ObdeDor
     /// </summary>
     private void but_KeyPress(object sender, KeyPressEventArgs e)
     {
-      char s = e.KeyChar;
+      char cText = e.KeyChar;
       Button but;
       TextBox txt;
 
-      if (s == 8) return;  // backspace
-      if (s == 13 && (sender.GetType() == typeof(System.Windows.Forms.Button)))
+      if (cText == 8) return;  // backspace
+      if (cText == 13 && (sender.GetType() == typeof(System.Windows.Forms.Button)))
       {
         but = (Button)sender;
-        if (but == butDalsi) s = '2';
-        else if (but == butUlozit) s = '3';
-        else if (but == butNeni) s = '1';
-        else if (but == butPrerusit) s = '0';
+        if (but == butDalsi) cText = '2';
+        else if (but == butUlozit) cText = '3';
+        else if (but == butNeni) cText = '1';
+        else if (but == butPrerusit) cText = '0';
       }
       else
       if (sender.GetType() == typeof(System.Windows.Forms.TextBox))
       {
-        if (s == 13)
+        if (cText == 13)
         {
           txt = (TextBox)sender;
           if (txt == txtBox)
@@ -337,7 +337,7 @@ namespace ObdeDor
         // button action.
         return;
       }
-      SetKey(s, e);
+      SetKey(cText, e);
     }
     /// <summary>
     /// Maps the digit shortcuts to button actions: '0' interrupts, '1' is Není, '2' is Další and
@@ -378,13 +378,13 @@ namespace ObdeDor
     /// </summary>
     private void frm_KeyPress(object sender, KeyPressEventArgs e)
     {
-      char s = e.KeyChar;
+      char cText = e.KeyChar;
       TextBox txt;
       // test ENTERA na text boxu
       // RETURN - 13
       if (sender.GetType() == typeof(System.Windows.Forms.TextBox))
       {
-        if (s == 13)
+        if (cText == 13)
         {
           txt = (TextBox)sender;
           if (txt == txtZbozi)
@@ -397,7 +397,7 @@ namespace ObdeDor
         return;
       }
 
-      SetKey(s, e);
+      SetKey(cText, e);
 
     }
     public string szSluzba
@@ -760,7 +760,7 @@ namespace ObdeDor
     {
       // Cteni na paletě dalsiho nevyskladnovaneho skladu
       int nPocetNevyskl;
-      string szBuff; string szInfo; string szPozice;
+      string szBox; string szInfo; string szPozice;
       string szZbozi; string szNazev; string szJednotka;
       int nPocet;
       int nTypZbozi;
@@ -768,7 +768,7 @@ namespace ObdeDor
       {
 
         nPocetNevyskl = 0;
-        szBuff = "";
+        szBox = "";
         szInfo = "";
         szPozice = "";
         szZbozi = "";
@@ -781,8 +781,8 @@ namespace ObdeDor
         // kontrakuje se nepouzity pocet
 
         int nChyba = eanKusWS.WebServicesEAN.BHT_Vyskl_EAN(nIDUser, nIDBht, nIDTask, m_nIDPolozVydej, ""
-                                                  , 0, 2, 1, ref szBuff
-                                                  , ref nPocetNevyskl, ref szBuff, ref szInfo, ref szPozice, ref szZbozi
+                                                  , 0, 2, 1, ref szBox
+                                                  , ref nPocetNevyskl, ref szBox, ref szInfo, ref szPozice, ref szZbozi
                                                   , ref szNazev, ref szJednotka, ref nPocet, ref nTypZbozi);
 
         if (nChyba != 0)
@@ -795,7 +795,7 @@ namespace ObdeDor
         {
           nChyba = eanKusWS.WebServicesEAN.BHT_Vyskl_EAN(nIDUser, nIDBht, nIDTask, 0, ""
                                                     , 0, 3, 1, ref szInfo
-                                                    , ref m_nIDPolozVydej, ref szBuff, ref szPozice, ref szZbozi, ref szNazev
+                                                    , ref m_nIDPolozVydej, ref szBox, ref szPozice, ref szZbozi, ref szNazev
                                                     , ref szJednotka, ref szJednotka, ref nPocet, ref nTypZbozi);
 
 
@@ -803,8 +803,7 @@ namespace ObdeDor
           {
             lblInfoKos.Text = szInfo;
             txtPozice.Text = szPozice;
-            // szBuff holds the pallet code from the second call. That is why it goes into txtBox.
-            txtBox.Text = szBuff;
+            txtBox.Text = szBox;
             txtZbozi.Text = szZbozi;
             txtNazev.Text = szNazev;
             txtPocet.Text = nPocet.ToString();
