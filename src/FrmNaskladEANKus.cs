@@ -400,11 +400,10 @@ namespace ObdeDor
 					{
 						//Zbozi
 						string szinput = "";
-						string inputcode = kod;
-						for(int pos = 0; pos < inputcode.Length; pos++)
+						for(int pos = 0; pos < kod.Length; pos++)
 						{
-							if(JeCislo(inputcode.Substring(pos,1)))
-								szinput += inputcode.Substring(pos,1);
+							if(JeCislo(kod.Substring(pos,1)))
+								szinput += kod.Substring(pos,1);
 						}
 
 

@@ -762,9 +762,7 @@ namespace ObdeDor
 
 		private bool TestFldIsEmpty()
 		{
-			bool f_bEmpty = true;
-
-			return f_bEmpty;
+			return true;
 		}
 
 		#endregion

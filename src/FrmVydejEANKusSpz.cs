@@ -698,7 +698,7 @@ namespace ObdeDor
 
         private void RegisterEventScanner()
         {
-            _scanner.Done += new ActionReadScannerCodeHandler(_scanner_Done); ;
+            _scanner.Done += new ActionReadScannerCodeHandler(_scanner_Done);
         }
 
         private void UnRegisterEventScanner()
